@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+/// <summary>
+/// Spawns a random ThingList item under this transform every DuringTime seconds while canCrate
+/// stays true.
+/// </summary>
+public class CaiShenCreate : MonoBehaviour
+{
+    //红包，元宝，便便，炸弹
+    public List<GameObject> ThingList;
+    public float DuringTime = 3;
+    bool canCrate = true;
+    public List<Transform> boomPosition;
+    public void StartCreate()
+    {
+        int ran = Random.Range(0, ThingList.Count);
+        GameObject gg = Instantiate(ThingList[ran], transform);
+        gg.SetActive(true);
+        gg.transform.localPosition = Vector3.zero;
+        gg.transform.localScale = Vector3.zero;
+        gg.transform.DOScale(Vector3.one, 0.5f);
+        if(canCrate)
+        {
+            // Schedules itself again, so each outside call starts its own repeating chain.
+            DOTween.Sequence().AppendInterval(DuringTime).AppendCallback(() => { StartCreate(); });
+        }
+
+    }
+	public void StopCreate()
+    {
+        canCrate = false;
+    }
+
+	/// <summary>
+	/// Clears current items and waits DuringTime. It then puts a ThingList[3] item at every
+	/// boomPosition and resumes spawning after another DuringTime. ThingList needs at least four
+	/// entries.
+	/// </summary>
+	public void CreateLineBoom()
+    {
+        StopCreate();
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Destroy(transform.GetChild(i).gameObject);
+        }
+        DOTween.Sequence().AppendInterval(DuringTime).AppendCallback(() => {
+            for (int i = 0; i < boomPosition.Count; i++)
+            {
+                GameObject gg = Instantiate(ThingList[3], boomPosition[i]);
+                gg.SetActive(true);
+                gg.transform.localPosition = Vector3.zero;
+                gg.transform.localScale = Vector3.zero;
+                gg.transform.DOScale(Vector3.one, 0.5f);
+            }
+            DOTween.Sequence().AppendInterval(DuringTime).AppendCallback(() =>
+            {
+                canCrate = true;
+                StartCreate();
+            });
+        });
+        
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Base asset holding a string ID.
+/// </summary>
+public class IdHolder : ScriptableObject
+{
+	public string ID;
+}

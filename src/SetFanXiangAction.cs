@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SetFanXiangAction : NodeCompleteAction
+{
+    [System.Serializable]
+    public class ObjPair
+    {
+        public GameObject Liang;
+        public GameObject An;
+    }
+    public List<ObjPair> ObjPairList;
+	/// <summary>
+	/// Flips the active state of both objects in each pair, so running it twice restores the start.
+	/// </summary>
+	public override void OnComplete()
+    {
+        foreach(var v in ObjPairList)
+        {
+            v.Liang.SetActive(!v.Liang.activeSelf);
+            v.An.SetActive(!v.An.activeSelf);
+        }
+        FinishActing = true;
+	}
+}
