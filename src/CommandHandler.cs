@@ -110,11 +110,11 @@ public static class CommandHandler
     {
         int QueueLine;
         // Reuses the first empty, unsuspended line, else opens a new one past the highest key;
-        // with no queues yet Max throws.
+        // with no queues yet it is line 0.
         if (ActionQueueDic.Any(n => n.Value.ActionQueue.Count == 0 && !n.Value.suspend.Value))
             QueueLine = ActionQueueDic.First(n => n.Value.ActionQueue.Count == 0 && !n.Value.suspend.Value).Key;
         else
-            QueueLine = ActionQueueDic.Keys.Max() + 1;
+            QueueLine = ActionQueueDic.Count == 0 ? 0 : ActionQueueDic.Keys.Max() + 1;
 
         ExecuteCommand(observable, executeType, CommandTitle, QueueLine);
     }
@@ -141,7 +141,7 @@ public static class CommandHandler
             ReplaceCommandDic.Remove(ID);
     }
 
-    public static void ExecuteCommand(IObservable<Unit> observable, ExecuteType executeType, string CommandTitle,
+    public static void ExecuteCommand(this IObservable<Unit> observable, ExecuteType executeType, string CommandTitle,
         int QueueLine = 0)
     {
         // A registered replacement fully takes the place of the passed command.

@@ -32,8 +32,8 @@ public class GameLanguageManager
                 }
                 else
                 {
-                    // Both branches pick Chinese, so the system language has no effect here.
-                    currentLanguage = SupportedLanguage.Chinese;
+                    // Any other system language gets English, as MultiLanguageText falls back to.
+                    currentLanguage = SupportedLanguage.English;
                 }
             }
             return currentLanguage.Value;

@@ -600,10 +600,10 @@ public static class GameManager
     {
         onLeaveHangupScene.OnNext(new Unit());
         // Resumes at the next level if the remembered level is cleared, otherwise retries it.
-        // currentLevel is usually -1 after ClearCurrentLevelIndex, and then level -1 is sent to
-        // EnterLevelScene.
+        // It reads CurrentLevel, as ContinueGame does, since ClearCurrentLevelIndex sets the saved
+        // currentLevel to -1.
         MainSceneController.Instance.FadeOut(0.2f,
-        () => EnterLevelScene(currentLevel >= (int)ModeStatus.Locked && levelData[currentLevel] > (int)ModeStatus.InProcess ? currentLevel + 1 : currentLevel));
+        () => EnterLevelScene(CurrentLevel >= (int)ModeStatus.Locked && levelData[CurrentLevel] > (int)ModeStatus.InProcess ? CurrentLevel + 1 : CurrentLevel));
     }
     public static void ContinueGame()
     {

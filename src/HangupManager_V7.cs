@@ -115,10 +115,9 @@ public static class HangupManager_New {
 	}
 
 	/// <summary>
-	/// At the top level both thresholds are the same, so the divisor is 0 and the result is
-	/// infinite or not a number.
+	/// At the top level both thresholds are the same, and the bar is full.
 	/// </summary>
-	public static float PercentIQToLevelUp => (float)(IQ - treeLevelUpIQ[currentTreeLevel]) / (treeLevelUpIQ[nextTreeLevel] - treeLevelUpIQ[currentTreeLevel]);
+	public static float PercentIQToLevelUp => nextTreeLevel == currentTreeLevel ? 1f : (float)(IQ - treeLevelUpIQ[currentTreeLevel]) / (treeLevelUpIQ[nextTreeLevel] - treeLevelUpIQ[currentTreeLevel]);
 
 	public static string CurTitile => GameManager.hangUpSetting.levelUpDatas[currentTreeLevel].PlayerTitle.MLT.Text;
 	public static Sprite CurPlayerSprite => GameManager.hangUpSetting.levelUpDatas[currentTreeLevel].PlayerSprite;

@@ -18,6 +18,17 @@ public class LevelScrollView : FancyScrollView<LevelCellGroup, LevelContext>
     {
         scroller.OnValueChanged(UpdatePosition);
         scroller.OnSelectionChanged(UpdateSelection);
+        // Rows of ten levels from the saved states (0 locked, 1 open, 2 cleared); the current
+        // level's row is selected.
+        var states = GameManager.CurrentLevelClearState;
+        var rows = new List<LevelCellGroup>();
+        for (int i = 0; i < states.Count; i++)
+        {
+            if (i % 10 == 0) rows.Add(new LevelCellGroup { Cells = new List<LevelCell>() });
+            rows[rows.Count - 1].Cells.Add(new LevelCell { Level = i + 1, IsUnlock = states[i] > 0, IsClear = states[i] > 1, HasElement = GameManager.GetLevelInfo(i).HasElement });
+        }
+        UpdateData(rows);
+        SelectCell(Mathf.Max(GameManager.CurrentLevel, 0) / 10);
 
     }
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 using MyServerClient;
+using KeyGenHandler;
 using UniRx;
 
 public class RedemptionCodeController : MonoBehaviour

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using MyExtension;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;

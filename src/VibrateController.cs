@@ -24,7 +24,7 @@ public class VibrateController : MonoBehaviour
                 // finger lifting.
                 var touch = Input.GetTouch(Input.touches.Length - 1);
                 if (touch.phase != TouchPhase.Began) return;
-                AndroidVibrator.DoVibrator();
+                AndroidVibrator.DoVibrator(20);
             }
         );
     }

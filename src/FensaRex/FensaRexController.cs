@@ -281,8 +281,7 @@ namespace FensaRex
 
         public static string GetUserProtocolUrl()
         {
-            // Returns the same URL as GetPrivacyPolicyUrl, because both query getPrivacyPolicyUrl.
-            return new AndroidJavaClass("com.zeus.sdk.tools.SdkTools").CallStatic<string>("getPrivacyPolicyUrl");
+            return new AndroidJavaClass("com.zeus.sdk.tools.SdkTools").CallStatic<string>("getUserProtocolUrl");
         }
 
         public static void ShowPrivacyPolicyDetail()

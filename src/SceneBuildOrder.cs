@@ -1,0 +1,8 @@
+/// <summary>
+/// Build indices of the scenes, as SceneManager.LoadScene takes them.
+/// </summary>
+public enum SceneBuildOrder
+{
+    Loading = 0,
+    MainScene = 1,
+}

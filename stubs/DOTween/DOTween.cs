@@ -1,0 +1,107 @@
+// Stand-in for DOTween's static entry, enums and eases (plain tweens on the stand-in engine's frame loop; not DOTween's code).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T pNewValue);
+    public enum DOTweenAnimationType { None, Move, LocalMove, Rotate, LocalRotate, Scale, Fade, FillAmount, PunchPosition, PunchRotation, PunchScale, ShakePosition, ShakeRotation, ShakeScale }
+}
+
+namespace DG.Tweening
+{
+    using DG.Tweening.Core;
+
+    public delegate void TweenCallback();
+    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum Ease
+    {
+        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart,
+        InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic,
+        InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
+    }
+
+    public static class DOTween
+    {
+        internal static readonly List<Tween> tweens = new List<Tween>();
+        internal static bool dead;
+        static bool hooked;
+
+        internal static T Add<T>(T t) where T : Tween
+        {
+            if (!hooked) { hooked = true; EngineHost.FrameWork += Update; }
+            tweens.Add(t);
+            return t;
+        }
+
+        static void Update()
+        {
+            float dt = Time.deltaTime;
+            foreach (var t in tweens.ToArray())
+            {
+                if (!t.active) continue;
+                if (t.TargetGone) { t.DoKill(); continue; }
+                dead = false;
+                t.Tick(dt);
+                if (dead) t.DoKill();
+            }
+        }
+
+        public static Sequence Sequence() => Add(new Sequence());
+
+        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
+            Add(new Tweener(null, () => new System.Numerics.Vector4(getter(), 0, 0, 0), v => setter(v.X), new System.Numerics.Vector4(endValue, 0, 0, 0), duration));
+
+        public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration) => To(() => startValue, setter, endValue, duration);
+
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            int n = 0;
+            foreach (var t in tweens.ToArray())
+                if (t.active && Equals(t.target, targetOrId)) { t.DoKill(complete); n++; }
+            return n;
+        }
+    }
+
+    internal static class EaseMath
+    {
+        static readonly Dictionary<string, Func<float, float>> cache = new Dictionary<string, Func<float, float>>();
+
+        internal static Func<float, float> Get(string n)
+        {
+            if (cache.TryGetValue(n, out var c)) return c;
+            bool io = n.StartsWith("InOut"), o = !io && n.StartsWith("Out");
+            string b = io ? n.Substring(5) : o ? n.Substring(3) : n.StartsWith("In") ? n.Substring(2) : n;
+            Func<float, float> f = b switch
+            {
+                "Linear" => t => t,
+                "Sine" => t => 1 - MathF.Cos(t * MathF.PI / 2),
+                "Quad" => t => t * t,
+                "Cubic" => t => t * t * t,
+                "Quart" => t => t * t * t * t,
+                "Quint" => t => t * t * t * t * t,
+                "Expo" => t => t <= 0 ? 0 : MathF.Pow(2, 10 * t - 10),
+                "Circ" => t => 1 - MathF.Sqrt(Math.Max(0, 1 - t * t)),
+                "Back" => t => t * t * (2.70158f * t - 1.70158f),
+                "Elastic" => t => t <= 0 || t >= 1 ? t : -MathF.Pow(2, 10 * t - 10) * MathF.Sin((10 * t - 10.75f) * 2 * MathF.PI / 3),
+                "Bounce" => t => 1 - OutBounce(1 - t),
+                _ => null
+            };
+            if (f == null) return cache[n] = Get("OutQuad");
+            var r = io ? (t => t < 0.5f ? f(2 * t) / 2 : 1 - f(2 - 2 * t) / 2) : o ? (t => 1 - f(1 - t)) : f;
+            return cache[n] = r;
+        }
+
+        static float OutBounce(float t)
+        {
+            const float k = 7.5625f, d = 2.75f;
+            if (t < 1 / d) return k * t * t;
+            if (t < 2 / d) { t -= 1.5f / d; return k * t * t + 0.75f; }
+            if (t < 2.5f / d) { t -= 2.25f / d; return k * t * t + 0.9375f; }
+            t -= 2.625f / d; return k * t * t + 0.984375f;
+        }
+    }
+}

@@ -1,0 +1,94 @@
+// Stand-in for DOTween's shortcut extensions (DOMove, DOScale, DOFade...) on the stand-in engine (not DOTween's code).
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using V = System.Numerics.Vector4;
+
+namespace DG.Tweening
+{
+    public static class ShortcutExtensions
+    {
+        static V V3(Vector3 v) => new V(v.x, v.y, v.z, 0);
+        static Vector3 P3(V v) => new Vector3(v.X, v.Y, v.Z);
+        static V F(float f) => new V(f, 0, 0, 0);
+        static Tweener Make(object target, Func<V> g, Action<V> s, V end, float d, bool snapping = false)
+        {
+            var t = DOTween.Add(new Tweener(target, g, s, end, d));
+            t.snapping = snapping;
+            return t;
+        }
+
+        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
+            Make(t, () => V3(t.position), v => t.position = P3(v), V3(endValue), duration, snapping);
+        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
+            Make(t, () => V3(t.localPosition), v => t.localPosition = P3(v), V3(endValue), duration, snapping);
+        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
+            Make(t, () => F(t.localPosition.x), v => { var p = t.localPosition; p.x = v.X; t.localPosition = p; }, F(endValue), duration, snapping);
+        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
+            Make(t, () => F(t.localPosition.y), v => { var p = t.localPosition; p.y = v.X; t.localPosition = p; }, F(endValue), duration, snapping);
+        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
+            Make(t, () => V3(t.localScale), v => t.localScale = P3(v), V3(endValue), duration);
+        public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
+        public static Tweener DOScaleY(this Transform t, float endValue, float duration) =>
+            Make(t, () => F(t.localScale.y), v => { var s = t.localScale; s.y = v.X; t.localScale = s; }, F(endValue), duration);
+        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, true, endValue, duration, mode);
+        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1) => Punch(t, 2, punch, duration, vibrato, elasticity);
+        public static Tweener DOShakeRotation(this Transform t, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true) =>
+            Shake(t, 1, strength, duration, vibrato, fadeOut);
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+
+        public static Tweener DOFade(this Image target, float endValue, float duration) =>
+            Make(target, () => F(target.color.a), v => { var c = target.color; c.a = v.X; target.color = c; }, F(endValue), duration);
+        public static Tweener DOFillAmount(this Image target, float endValue, float duration) =>
+            Make(target, () => F(target.fillAmount), v => target.fillAmount = v.X, F(Math.Clamp(endValue, 0, 1)), duration);
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
+            Make(target, () => F(target.alpha), v => target.alpha = v.X, F(endValue), duration);
+        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration) =>
+            Make(target, () => F(target.color.a), v => { var c = target.color; c.a = v.X; target.color = c; }, F(endValue), duration);
+        public static Tweener DOFade(this AudioSource target, float endValue, float duration) =>
+            Make(target, () => F(target.volume), v => target.volume = v.X, F(Math.Clamp(endValue, 0, 1)), duration);
+
+        internal static Tweener Rotate(Transform t, bool local, Vector3 end, float d, RotateMode mode)
+        {
+            bool add = mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd;
+            Quaternion q0 = Quaternion.identity;
+            Func<V> g = add ? () => { q0 = local ? t.localRotation : t.rotation; return V.Zero; } : () => V3(local ? t.localEulerAngles : t.eulerAngles);
+            Action<V> s = v =>
+            {
+                var e = Quaternion.Euler(P3(v));
+                var q = !add ? e : mode == RotateMode.LocalAxisAdd ? q0 * e : e * q0;
+                if (local) t.localRotation = q; else t.rotation = q;
+            };
+            var tw = Make(t, g, s, V3(end), d);
+            tw.shortRot = mode == RotateMode.Fast;
+            tw.relative = add;
+            return tw;
+        }
+
+        // kind: 0 localPosition, 1 local rotation (euler), 2 localScale
+        static Tweener Offset(Transform t, int kind, float d, Func<float, V> shape)
+        {
+            Func<V> g = () => V3(kind == 0 ? t.localPosition : kind == 1 ? t.localEulerAngles : t.localScale);
+            Action<V> s = v => { if (kind == 0) t.localPosition = P3(v); else if (kind == 1) t.localRotation = Quaternion.Euler(P3(v)); else t.localScale = P3(v); };
+            var tw = Make(t, g, s, V.Zero, d);
+            tw.shape = shape;
+            return tw;
+        }
+
+        internal static Tweener Punch(Transform t, int kind, Vector3 punch, float d, int vibrato, float elasticity)
+        {
+            int n = Math.Max(2, (int)(vibrato * d));
+            V p = V3(punch);
+            return Offset(t, kind, d, e => { float k = (1 - e) * MathF.Sin(e * n * MathF.PI); return p * (k < 0 ? k * elasticity : k); });
+        }
+
+        internal static Tweener Shake(Transform t, int kind, Vector3 strength, float d, int vibrato, bool fadeOut)
+        {
+            int n = Math.Max(2, (int)(vibrato * d));
+            var pts = new V[n + 1];
+            for (int i = 1; i < n; i++)
+                pts[i] = new V(strength.x * UnityEngine.Random.Range(-1f, 1f), strength.y * UnityEngine.Random.Range(-1f, 1f), strength.z * UnityEngine.Random.Range(-1f, 1f), 0) * (fadeOut ? 1 - (float)i / n : 1);
+            return Offset(t, kind, d, e => { float x = Math.Clamp(e, 0, 1) * n; int i = Math.Min((int)x, n - 1); return V.Lerp(pts[i], pts[i + 1], x - i); });
+        }
+    }
+}

@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine.Object and ScriptableObject (plain headless engine; not Unity's code).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int nextId;
+        internal bool destroyed;
+        readonly int id = ++nextId;
+        string objName = "";
+        public virtual string name { get => objName; set => objName = value ?? ""; }
+        public int GetInstanceID() => id;
+
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
+        public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !IsNull(o);
+        public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
+        public override int GetHashCode() => id;
+        public override string ToString() => IsNull(this) ? "null" : $"{name} ({GetType().FullName})";
+
+        public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)EngineHost.Clone(original, parent, worldPositionStays, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)EngineHost.Clone(original, null, false, (position, rotation));
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false, (position, rotation));
+        public static Object Instantiate(Object original) => EngineHost.Clone(original, null, false, null);
+        public static Object Instantiate(Object original, Transform parent) => EngineHost.Clone(original, parent, false, null);
+        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => EngineHost.Clone(original, parent, worldPositionStays, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => EngineHost.Clone(original, null, false, (position, rotation));
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => EngineHost.Clone(original, parent, false, (position, rotation));
+
+        public static void Destroy(Object obj) => Destroy(obj, 0);
+        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.QueueDestroy(obj, t); }
+        public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineHost.DestroyNow(obj);
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.keep = true;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
+        public static Object FindObjectOfType(Type t) => FindObjectOfType(t, false);
+        public static Object FindObjectOfType(Type t, bool includeInactive) => EngineHost.FindAll(t, includeInactive).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => EngineHost.FindAll(typeof(T), false).Cast<T>().ToArray();
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => EngineHost.FindAll(typeof(T), includeInactive).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type t) => EngineHost.FindAll(t, false).ToArray();
+    }
+
+
+    public class ScriptableObject : Object
+    {
+        public ScriptableObject() { }
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type t)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(t, true);
+            so.name = "";
+            EngineHost.CallMessage(so, "Awake");
+            EngineHost.CallMessage(so, "OnEnable");
+            return so;
+        }
+        public static ScriptableObject CreateInstance(string typeName) => CreateInstance(EngineHost.FindType(typeName));
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
+        public string text => System.Text.Encoding.UTF8.GetString(data);
+        public byte[] bytes => data;
+        public override string ToString() => text;
+    }
+}
