@@ -24,6 +24,7 @@ static class Program
             else if (args[i] == "--fast") fast = true;
             else assets = args[i];
         }
+        Console.SetError(Console.Out);
         var commands = new BlockingCollection<string>();
         new Thread(() =>
         {
@@ -52,6 +53,8 @@ static class Program
                 }
             }
             if (waitFrames > 0) waitFrames--;
+            // The platform answers on its own threads; at --fast pace the frames wait for them.
+            if (fast) SpinWait.SpinUntil(() => Android.Java.Idle, 1000);
             EngineHost.Step();
             frames++;
             if (!fast)

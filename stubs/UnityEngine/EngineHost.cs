@@ -31,7 +31,8 @@ namespace UnityEngine
         public static SynchronizationContext Context => context;
         public static IEnumerable<GameObject> Roots => roots.Where(g => !g.destroyed).ToArray();
 
-        public static void Boot(string assetsDir, string dataDir)
+        // startGame false (tests): the game's [RuntimeInitializeOnLoadMethod] methods are not run.
+        public static void Boot(string assetsDir, string dataDir, bool startGame = true)
         {
             SynchronizationContext.SetSynchronizationContext(context);
             context.Thread = Thread.CurrentThread;
@@ -40,10 +41,10 @@ namespace UnityEngine
             Application.persistentDataPath = Path.GetFullPath(dataDir);
             Application.isPlaying = true;
             Time.Reset();
-            try { Assembly.Load("Game"); } catch (Exception) { }
+            if (startGame) try { Assembly.Load("Game"); } catch (Exception) { }
             var mine = typeof(EngineHost).Assembly;
             var inits = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a == mine || a.GetReferencedAssemblies().Any(n => n.Name == mine.GetName().Name))
+                .Where(a => a == mine || startGame && a.GetReferencedAssemblies().Any(n => n.Name == mine.GetName().Name))
                 .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } })
                 .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 .Select(m => (m, a: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
