@@ -111,7 +111,7 @@ namespace UnityEngine
 
         internal static Type FindType(string name) =>
             AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name, false)).FirstOrDefault(t => t != null)
-            ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null); } }).FirstOrDefault(t => t.Name == name);
+            ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null); } }).FirstOrDefault(t => t.Name == name && typeof(Object).IsAssignableFrom(t));
 
         // ---- messages ----
         internal static MethodInfo FindMethod(Type t, string name, int args)

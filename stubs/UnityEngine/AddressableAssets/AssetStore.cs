@@ -115,7 +115,7 @@ namespace UnityEngine.AddressableAssets
             if (t.IsEnum) return v.Type == JTokenType.String ? Enum.Parse(t, (string)v, true) : Enum.ToObject(t, (long)v);
             if (t.IsPrimitive || t == typeof(decimal)) return v.ToObject(t);
             if (v is JArray a && IsMath(t)) return Math(a.Select(x => (float)x).ToArray(), t);
-            if (typeof(Object).IsAssignableFrom(t)) return Ref((string)v, t, ctx);
+            if (typeof(Object).IsAssignableFrom(t)) return v is JObject ao ? Art(t, (string)ao["name"] ?? "", ao, ctx) : Ref((string)v, t, ctx);
             if (typeof(AssetReference).IsAssignableFrom(t)) return Activator.CreateInstance(t, (string)v);
             if (typeof(UnityEventBase).IsAssignableFrom(t)) return Event((JArray)v, t, ctx);
             if (t.IsArray)
@@ -139,7 +139,7 @@ namespace UnityEngine.AddressableAssets
             return v.ToObject(t);
         }
 
-        static bool IsMath(Type t) => t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Color) || t == typeof(Quaternion) || t == typeof(Color32);
+        static bool IsMath(Type t) => t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Color) || t == typeof(Quaternion) || t == typeof(Color32) || t == typeof(Rect);
 
         static object Math(float[] f, Type t)
         {
@@ -148,6 +148,7 @@ namespace UnityEngine.AddressableAssets
             if (t == typeof(Vector3)) return new Vector3(g(0), g(1), g(2));
             if (t == typeof(Vector4)) return new Vector4(g(0), g(1), g(2), g(3));
             if (t == typeof(Color)) return new Color(g(0), g(1), g(2), g(3, 1));
+            if (t == typeof(Rect)) return new Rect(g(0), g(1), g(2), g(3));
             if (t == typeof(Color32)) return new Color32((byte)g(0), (byte)g(1), (byte)g(2), (byte)g(3, 255));
             return f.Length >= 4 ? new Quaternion(f[0], f[1], f[2], f[3]) : Quaternion.Euler(g(0), g(1), g(2));
         }
@@ -166,21 +167,27 @@ namespace UnityEngine.AddressableAssets
                 o = s == "" ? ctx.root : ctx.root.transform.Find(s)?.gameObject;
                 if (o == null) throw new Exception("Prefab " + ctx.root.name + ": no object at path '" + s + "'");
             }
-            else
-            {
-                if (!art.TryGetValue((t, s), out o))
-                {
-                    if (t.IsAbstract) throw new Exception("Cannot make a placeholder of abstract " + t.Name);
-                    o = (Object)Activator.CreateInstance(t, true);
-                    o.name = s;
-                    art[(t, s)] = o;
-                }
-                return o;
-            }
+            else return Art(t, s, null, ctx);
             if (t == typeof(GameObject)) return o as GameObject ?? (o as Component)?.gameObject;
             if (typeof(Component).IsAssignableFrom(t) && o is GameObject go)
                 return go.GetComponent(t) ?? throw new Exception("Object " + go.name + " has no " + t.Name);
             return t.IsInstanceOfType(o) ? o : throw new Exception("Reference " + s + " is not a " + t.Name);
+        }
+
+        // Art (a Sprite, AudioClip...) by name: one blank placeholder per type and name; an object form
+        // {"name", fields...} also sets its fields.
+        static Object Art(Type t, string s, JObject j, Ctx ctx)
+        {
+            if (!art.TryGetValue((t, s), out var o))
+            {
+                if (t.IsAbstract || typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject) || typeof(ScriptableObject).IsAssignableFrom(t))
+                    throw new Exception("Cannot make a placeholder " + t.Name + " '" + s + "'");
+                o = (Object)Activator.CreateInstance(t, true);
+                o.name = s;
+                art[(t, s)] = o;
+            }
+            if (j != null) { j = (JObject)j.DeepClone(); j.Remove("name"); Fill(o, j, ctx); }
+            return o;
         }
 
         static object Event(JArray calls, Type t, Ctx ctx)
