@@ -1,12 +1,14 @@
 using System;
 using DG.Tweening;
 using UnityEngine;
+using UnityEngine.AddressableAssets;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
 /// The main scene's root. It creates itself when the main scene loads, builds the game root, the
-/// UI root, the native-ad area and the fade, and raises OnReady once they exist.
+/// UI root, the native-ad area and the fade, and raises OnReady once they exist. The loading scene
+/// holds the scene objects (sound, vibration, back key), which keep themselves across scenes.
 /// </summary>
 public class MainSceneController : MonoBehaviour
 {
@@ -27,6 +29,8 @@ public class MainSceneController : MonoBehaviour
         {
             if (scene.buildIndex == (int)SceneBuildOrder.MainScene)
                 new GameObject("Main", typeof(RectTransform), typeof(MainSceneController));
+            else if (scene.buildIndex == (int)SceneBuildOrder.Loading)
+                Addressables.LoadAssetAsync<GameObject>("UI/Scene").Completed += h => DontDestroyOnLoad(Instantiate(h.Result));
         };
     }
 
