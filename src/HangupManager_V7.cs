@@ -76,7 +76,7 @@ public static class HangupManager_New {
 		set => SaveHandler.SetSystemData<bool>(SAVE_HAVENEWDRESS, value, true);
 	}
 	/// <summary>
-	/// Only stages with a clear state above 1 count; a state of 1 unlocks the element but gives no
+	/// Only stages with a clear state above 1 count; an open stage (state 1) gives no
 	/// IQ.
 	/// </summary>
 	public static int IQ {
@@ -212,7 +212,7 @@ public static class HangupManager_New {
 			}
 		}
 
-		elementState = GameManager.CurrentLevelClearState.Select(a => a > 0 ? 1 : 0).ToList();
+		elementState = GameManager.CurrentLevelClearState.Select(a => a > 1 ? 1 : 0).ToList();
 
 		foreach(var item in GameManager.hangUpSetting.elementDressDataSettings) {
 			ElementDressData newElementDress = new ElementDressData();
