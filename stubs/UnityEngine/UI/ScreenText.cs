@@ -21,11 +21,13 @@ namespace UnityEngine.UI
             sb.Append(' ', depth * 2).Append(go.name);
             var text = go.GetComponent<Text>();
             if (text != null && text.enabled) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+            var tmp = go.GetComponent<TMPro.TMP_Text>();
+            if (tmp != null && tmp.enabled) sb.Append(" \"").Append(tmp.text.Replace("\n", "\\n")).Append('"');
             var img = go.GetComponent<Image>();
             if (img != null && img.enabled)
             {
                 if (img.sprite != null) sb.Append(" [").Append(img.sprite.name).Append(']');
-                if (img.fillAmount < 1f) sb.Append(" fill=").Append(img.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+                if (!(img.fillAmount >= 1f)) sb.Append(" fill=").Append(img.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
             }
             var btn = go.GetComponent<Button>();
             if (btn != null && !btn.IsInteractable()) sb.Append(" (disabled)");
