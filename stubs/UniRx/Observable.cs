@@ -25,8 +25,6 @@ namespace UniRx
         public static IObservable<long> Timer(TimeSpan dueTime) => RxO.Timer(dueTime, FrameLoop.I);
         public static IObservable<long> Interval(TimeSpan period) => RxO.Interval(period, FrameLoop.I);
         public static IObservable<T> Take<T>(this IObservable<T> source, TimeSpan duration) => RxO.Take(source, duration, FrameLoop.I);
-        public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime) => RxO.Delay(source, dueTime, FrameLoop.I);
-        public static IObservable<T> Sample<T>(this IObservable<T> source, TimeSpan interval) => RxO.Sample(source, interval, FrameLoop.I);
 
         // Lets the first value through, then drops values until dueTime has passed.
         public static IObservable<T> ThrottleFirst<T>(this IObservable<T> source, TimeSpan dueTime) => RxO.Create<T>(o =>
@@ -141,8 +139,6 @@ namespace UniRx
         public static IObservable<TO> SelectMany<T, TO>(this IObservable<T> source, IObservable<TO> other) => RxO.SelectMany(source, other);
         public static IObservable<T> Skip<T>(this IObservable<T> source, int count) => RxO.Skip(source, count);
         public static IObservable<T> Take<T>(this IObservable<T> source, int count) => RxO.Take(source, count);
-        public static IObservable<T> First<T>(this IObservable<T> source) => RxO.FirstAsync(source);
-        public static IObservable<T> Last<T>(this IObservable<T> source) => RxO.LastAsync(source);
         public static IObservable<T> AsObservable<T>(this IObservable<T> source) => RxO.AsObservable(source);
         public static IObservable<Unit> AsUnitObservable<T>(this IObservable<T> source) => RxO.Select(source, _ => Unit.Default);
         public static IConnectableObservable<T> Publish<T>(this IObservable<T> source) => new Connectable<T>(RxO.Publish(source));
@@ -163,9 +159,6 @@ namespace UniRx
 
         public static IDisposable Subscribe<T>(this IObservable<T> source) => ObservableExtensions.Subscribe(source);
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) => ObservableExtensions.Subscribe(source, onNext);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) => ObservableExtensions.Subscribe(source, onNext, onError);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) => ObservableExtensions.Subscribe(source, onNext, onCompleted);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted) => ObservableExtensions.Subscribe(source, onNext, onError, onCompleted);
 
         // Lifetimes bound to Unity objects.
         public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable { container.Add(disposable); return disposable; }
