@@ -19,8 +19,6 @@ namespace Android
         readonly int o;
         protected JavaEnum(string name, int ordinal) { n = name; o = ordinal; }
         public int ordinal() { return o; }
-        public string name() { return n; }
-        public string toString() { return n; }
         public bool equals(object other) { return ReferenceEquals(this, other); }
         public override string ToString() { return n; }
     }

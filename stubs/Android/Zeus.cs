@@ -125,18 +125,15 @@ namespace Android
     public sealed class AdType : JavaEnum
     {
         AdType(string n, int o) : base(n, o) { }
-        public static readonly AdType NONE = new AdType("NONE", 0), BANNER = new AdType("BANNER", 1), INTERSTITIAL = new AdType("INTERSTITIAL", 2),
-            VIDEO = new AdType("VIDEO", 3), NATIVE = new AdType("NATIVE", 4), INTERSTITIAL_VIDEO = new AdType("INTERSTITIAL_VIDEO", 5);
+        public static readonly AdType NONE = new AdType("NONE", 0), BANNER = new AdType("BANNER", 1), VIDEO = new AdType("VIDEO", 3);
     }
 
     [JavaClass("com.zeus.sdk.ad.base.AdCallbackType")]
     public sealed class AdCallbackType : JavaEnum
     {
         AdCallbackType(string n, int o) : base(n, o) { }
-        public static readonly AdCallbackType LOADED = new AdCallbackType("LOADED", 0), LOAD_FAILED = new AdCallbackType("LOAD_FAILED", 1),
-            SHOW = new AdCallbackType("SHOW", 2), SHOW_FAILED = new AdCallbackType("SHOW_FAILED", 3), CLOSED = new AdCallbackType("CLOSED", 4),
-            SKIPPED = new AdCallbackType("SKIPPED", 5), CLICKED = new AdCallbackType("CLICKED", 6), PLAY_COMPLETE = new AdCallbackType("PLAY_COMPLETE", 7),
-            REWARD = new AdCallbackType("REWARD", 8);
+        public static readonly AdCallbackType SHOW = new AdCallbackType("SHOW", 2), SHOW_FAILED = new AdCallbackType("SHOW_FAILED", 3),
+            CLOSED = new AdCallbackType("CLOSED", 4), PLAY_COMPLETE = new AdCallbackType("PLAY_COMPLETE", 7), REWARD = new AdCallbackType("REWARD", 8);
     }
 
     [JavaClass("com.zeus.sdk.ad.AresAdSdk")]

@@ -7,7 +7,7 @@ namespace DG.Tweening.Core
 {
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
-    public enum DOTweenAnimationType { None, Move, LocalMove, Rotate, LocalRotate, Scale, Fade, FillAmount, PunchPosition, PunchRotation, PunchScale, ShakePosition, ShakeRotation, ShakeScale }
+    public enum DOTweenAnimationType { None, LocalMove, PunchScale }
 }
 
 namespace DG.Tweening
@@ -15,14 +15,9 @@ namespace DG.Tweening
     using DG.Tweening.Core;
 
     public delegate void TweenCallback();
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum Ease
-    {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce
-    }
+    public enum LoopType { Restart, Yoyo }
+    public enum RotateMode { Fast }
+    public enum Ease { Unset, Linear, OutQuad, OutCubic, InOutQuart, InCirc, InBack, OutBack, InOutBounce }
 
     public static class DOTween
     {
@@ -78,15 +73,11 @@ namespace DG.Tweening
             Func<float, float> f = b switch
             {
                 "Linear" => t => t,
-                "Sine" => t => 1 - MathF.Cos(t * MathF.PI / 2),
                 "Quad" => t => t * t,
                 "Cubic" => t => t * t * t,
                 "Quart" => t => t * t * t * t,
-                "Quint" => t => t * t * t * t * t,
-                "Expo" => t => t <= 0 ? 0 : MathF.Pow(2, 10 * t - 10),
                 "Circ" => t => 1 - MathF.Sqrt(Math.Max(0, 1 - t * t)),
                 "Back" => t => t * t * (2.70158f * t - 1.70158f),
-                "Elastic" => t => t <= 0 || t >= 1 ? t : -MathF.Pow(2, 10 * t - 10) * MathF.Sin((10 * t - 10.75f) * 2 * MathF.PI / 3),
                 "Bounce" => t => 1 - OutBounce(1 - t),
                 _ => null
             };

@@ -18,8 +18,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
-            Make(t, () => V3(t.position), v => t.position = P3(v), V3(endValue), duration, snapping);
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
             Make(t, () => V3(t.localPosition), v => t.localPosition = P3(v), V3(endValue), duration, snapping);
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
@@ -31,7 +29,7 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static Tweener DOScaleY(this Transform t, float endValue, float duration) =>
             Make(t, () => F(t.localScale.y), v => { var s = t.localScale; s.y = v.X; t.localScale = s; }, F(endValue), duration);
-        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, true, endValue, duration, mode);
+        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, endValue, duration);
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1) => Punch(t, 2, punch, duration, vibrato, elasticity);
         public static Tweener DOShakeRotation(this Transform t, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true) =>
             Shake(t, 1, strength, duration, vibrato, fadeOut);
@@ -48,20 +46,10 @@ namespace DG.Tweening
         public static Tweener DOFade(this AudioSource target, float endValue, float duration) =>
             Make(target, () => F(target.volume), v => target.volume = v.X, F(Math.Clamp(endValue, 0, 1)), duration);
 
-        internal static Tweener Rotate(Transform t, bool local, Vector3 end, float d, RotateMode mode)
+        static Tweener Rotate(Transform t, Vector3 end, float d)
         {
-            bool add = mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd;
-            Quaternion q0 = Quaternion.identity;
-            Func<V> g = add ? () => { q0 = local ? t.localRotation : t.rotation; return V.Zero; } : () => V3(local ? t.localEulerAngles : t.eulerAngles);
-            Action<V> s = v =>
-            {
-                var e = Quaternion.Euler(P3(v));
-                var q = !add ? e : mode == RotateMode.LocalAxisAdd ? q0 * e : e * q0;
-                if (local) t.localRotation = q; else t.rotation = q;
-            };
-            var tw = Make(t, g, s, V3(end), d);
-            tw.shortRot = mode == RotateMode.Fast;
-            tw.relative = add;
+            var tw = Make(t, () => V3(t.localEulerAngles), v => t.localRotation = Quaternion.Euler(P3(v)), V3(end), d);
+            tw.shortRot = true;
             return tw;
         }
 
@@ -75,14 +63,14 @@ namespace DG.Tweening
             return tw;
         }
 
-        internal static Tweener Punch(Transform t, int kind, Vector3 punch, float d, int vibrato, float elasticity)
+        static Tweener Punch(Transform t, int kind, Vector3 punch, float d, int vibrato, float elasticity)
         {
             int n = Math.Max(2, (int)(vibrato * d));
             V p = V3(punch);
             return Offset(t, kind, d, e => { float k = (1 - e) * MathF.Sin(e * n * MathF.PI); return p * (k < 0 ? k * elasticity : k); });
         }
 
-        internal static Tweener Shake(Transform t, int kind, Vector3 strength, float d, int vibrato, bool fadeOut)
+        static Tweener Shake(Transform t, int kind, Vector3 strength, float d, int vibrato, bool fadeOut)
         {
             int n = Math.Max(2, (int)(vibrato * d));
             var pts = new V[n + 1];

@@ -169,7 +169,6 @@ namespace DG.Tweening
             if (!captured) return;
             float e = Progress(loopIdx, pos);
             V v = shape != null ? start + shape(e) : start + change * e;
-            if (loopType == LoopType.Incremental) v += change * loopIdx;
             Apply(v);
         }
 
@@ -200,12 +199,11 @@ namespace DG.Tweening
     {
         struct Item { public float at; public Tween t; public TweenCallback cb; }
         readonly List<Item> items = new List<Item>();
-        float lastInsert, inner = -1;
+        float inner = -1;
 
         internal Sequence() : base(Ease.Linear) { }
 
         public Sequence Append(Tween t) => Insert(duration, t);
-        public Sequence Join(Tween t) => Insert(lastInsert, t);
         public Sequence AppendInterval(float interval) { if (Open()) duration += Math.Max(interval, 0); return this; }
         public Sequence AppendCallback(TweenCallback callback) => InsertCallback(duration, callback);
 
@@ -215,7 +213,6 @@ namespace DG.Tweening
             DOTween.tweens.Remove(t);
             t.parent = this;
             if (t.loops < 0) t.loops = 1;
-            lastInsert = atPosition;
             Put(new Item { at = atPosition, t = t });
             duration = Math.Max(duration, atPosition + t.Span);
             return this;

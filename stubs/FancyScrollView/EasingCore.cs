@@ -1,12 +1,7 @@
 // Stand-in for EasingCore (FancyScrollView's easing functions; not the library's code).
 namespace EasingCore
 {
-    public enum Ease
-    {
-        Linear, InBack, InBounce, InCirc, InCubic, InElastic, InExpo, InQuad, InQuart, InQuint, InSine,
-        OutBack, OutBounce, OutCirc, OutCubic, OutElastic, OutExpo, OutQuad, OutQuart, OutQuint, OutSine,
-        InOutBack, InOutBounce, InOutCirc, InOutCubic, InOutElastic, InOutExpo, InOutQuad, InOutQuart, InOutQuint, InOutSine
-    }
+    public enum Ease { OutCubic, InOutCubic }
 
     public delegate float EasingFunction(float t);
 

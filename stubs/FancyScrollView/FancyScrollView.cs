@@ -32,7 +32,6 @@ namespace FancyScrollView
             {
                 var cell = Instantiate(CellPrefab, cellContainer).GetComponent<FancyScrollViewCell<TItemData, TContext>>();
                 if (cell == null) throw new InvalidOperationException("FancyScrollView: CellPrefab has no FancyScrollViewCell<" + typeof(TItemData).Name + ", " + typeof(TContext).Name + ">");
-                cell.SetupContext(Context);
                 cell.SetVisible(false);
                 pool.Add(cell);
             }
@@ -61,8 +60,6 @@ namespace FancyScrollView
     {
         public int Index { get; set; } = -1;
         public virtual bool IsVisible => gameObject.activeSelf;
-        protected TContext Context { get; private set; }
-        public virtual void SetupContext(TContext context) => Context = context;
         public virtual void SetVisible(bool visible) => gameObject.SetActive(visible);
         public abstract void UpdateContent(TItemData itemData);
         public abstract void UpdatePosition(float position);

@@ -6,16 +6,12 @@ using UnityEngine.EventSystems;
 
 namespace FancyScrollView
 {
-    public enum ScrollDirection { Vertical, Horizontal }
-
     public class Scroller : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable] public class Snap { public bool Enable = true; public float Duration = 0.3f; public Ease Easing = Ease.InOutCubic; }
 
         [SerializeField] RectTransform viewport;
-        [SerializeField] ScrollDirection scrollDirection = ScrollDirection.Vertical;
         [SerializeField] float scrollSensitivity = 1f;
-        [SerializeField] bool draggable = true;
         [SerializeField] Snap snap = new Snap();
 
         Action<float> onValueChanged;
@@ -64,15 +60,13 @@ namespace FancyScrollView
             get
             {
                 var r = viewport != null ? viewport : transform as RectTransform;
-                bool h = scrollDirection == ScrollDirection.Horizontal;
-                float s = r == null ? 0 : h ? r.rect.width : r.rect.height;
-                return s > 0 ? s : h ? Screen.width : Screen.height;
+                float s = r == null ? 0 : r.rect.height;
+                return s > 0 ? s : Screen.height;
             }
         }
 
         public void OnBeginDrag(PointerEventData eventData)
         {
-            if (!draggable) return;
             dragging = true; autoScrolling = false;
             dragStartPointer = eventData.position; dragStartPosition = currentPosition;
         }
@@ -81,7 +75,7 @@ namespace FancyScrollView
         {
             if (!dragging) return;
             var d = eventData.position - dragStartPointer;
-            float p = (scrollDirection == ScrollDirection.Horizontal ? -d.x : d.y) / ViewportSize * scrollSensitivity + dragStartPosition;
+            float p = d.y / ViewportSize * scrollSensitivity + dragStartPosition;
             UpdatePosition(Mathf.Clamp(p, 0, Math.Max(totalCount - 1, 0)));
         }
 

@@ -14,7 +14,7 @@ enum { EV_READY, EV_SHOW, EV_CLOSE, EV_REWARD, EV_ERROR };
 #define ERR_NOT_READY 1
 static const char *kinds[] = { "banner", "interstitial", "native", "reward video" };
 
-typedef struct Ad { int kind, ready, visible, count, index; char pos[64]; cb0 onReady, onShow, onClose, onReward; cb1 onReadyN, onError; } Ad;
+typedef struct Ad { int kind, ready, count; char pos[64]; cb0 onReady, onShow, onClose, onReward; cb1 onReadyN, onError; } Ad;
 typedef struct Ev { Ad *ad; int what, arg; struct timespec due; struct Ev *next; } Ev;
 
 static pthread_mutex_t mu = PTHREAD_MUTEX_INITIALIZER;
@@ -66,7 +66,7 @@ static void say(Ad *a, const char *what) { fprintf(stderr, "GDT %s %s: %s\n", ki
 
 static Ad *load(int kind, const char *posId, int count) {
     Ad *a = calloc(1, sizeof(Ad));
-    a->kind = kind; a->count = count; a->index = -1;
+    a->kind = kind; a->count = count;
     snprintf(a->pos, sizeof a->pos, "%s", posId ? posId : "");
     say(a, "load");
     return a;
@@ -91,8 +91,8 @@ void *GDT_LoadBanner(const char *posId, const char *appId, int posX, int posY, i
     post(a, EV_READY, 0, FETCH_MS);
     return a;
 }
-void GDT_ShowBanner(Ad *a) { if (take(a, 0)) { a->visible = 1; post(a, EV_SHOW, 0, 0); } }
-void GDT_HideBanner(Ad *a) { a->visible = 0; say(a, "hide"); }
+void GDT_ShowBanner(Ad *a) { if (take(a, 0)) post(a, EV_SHOW, 0, 0); }
+void GDT_HideBanner(Ad *a) { say(a, "hide"); }
 void GDT_ReloadBanner(Ad *a) { reload(a); }
 
 void *GDT_LoadInterstitial(const char *posId, const char *appId, cb0 onReady, cb0 onClose, cb1 onError) {
@@ -112,9 +112,9 @@ void *GDT_LoadNative(const char *posId, const char *appId, int posX, int posY, i
 }
 void GDT_ShowNative(Ad *a, int index) {
     if (index < 0 || index >= a->count) { say(a, "show, no such ad"); post(a, EV_ERROR, ERR_NOT_READY, 0); return; }
-    if (take(a, 0)) { a->visible = 1; a->index = index; }
+    take(a, 0);
 }
-void GDT_HideNative(Ad *a) { a->visible = 0; a->index = -1; say(a, "hide"); }
+void GDT_HideNative(Ad *a) { say(a, "hide"); }
 void GDT_ReloadNative(Ad *a, int count) { a->count = count; reload(a); }
 
 void *GDT_LoadRewardVideo(const char *posId, const char *appId, cb0 onReady, cb0 onClose, cb0 onReward, cb1 onError) {

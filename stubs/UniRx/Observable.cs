@@ -135,7 +135,6 @@ namespace UniRx
 
         // Plain operators, handed to System.Reactive.
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => RxO.Where(source, predicate);
-        public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector) => RxO.Select(source, selector);
         public static IObservable<TO> SelectMany<T, TO>(this IObservable<T> source, IObservable<TO> other) => RxO.SelectMany(source, other);
         public static IObservable<T> Skip<T>(this IObservable<T> source, int count) => RxO.Skip(source, count);
         public static IObservable<T> Take<T>(this IObservable<T> source, int count) => RxO.Take(source, count);

@@ -88,25 +88,11 @@ namespace UniRx
         public IntReactiveProperty(int initialValue) : base(initialValue) { }
     }
 
-    [Serializable] public class BoolReactiveProperty : ReactiveProperty<bool>
-    {
-        public BoolReactiveProperty() { }
-        public BoolReactiveProperty(bool initialValue) : base(initialValue) { }
-    }
+    [Serializable] public class BoolReactiveProperty : ReactiveProperty<bool> { }
 
-    public struct CollectionAddEvent<T>
-    {
-        public int Index { get; }
-        public T Value { get; }
-        public CollectionAddEvent(int index, T value) { Index = index; Value = value; }
-    }
+    public struct CollectionAddEvent<T> { }
 
-    public struct CollectionRemoveEvent<T>
-    {
-        public int Index { get; }
-        public T Value { get; }
-        public CollectionRemoveEvent(int index, T value) { Index = index; Value = value; }
-    }
+    public struct CollectionRemoveEvent<T> { }
 
     public class ReactiveCollection<T> : Collection<T>
     {
@@ -115,13 +101,12 @@ namespace UniRx
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
-            added.OnNext(new CollectionAddEvent<T>(index, item));
+            added.OnNext(default);
         }
         protected override void RemoveItem(int index)
         {
-            var old = this[index];
             base.RemoveItem(index);
-            removed.OnNext(new CollectionRemoveEvent<T>(index, old));
+            removed.OnNext(default);
         }
         public IObservable<CollectionAddEvent<T>> ObserveAdd() => added.AsObservable();
         public IObservable<CollectionRemoveEvent<T>> ObserveRemove() => removed.AsObservable();

@@ -54,12 +54,6 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(w);
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var l);
-            return rect.rect.Contains(l);
-        }
     }
 
     // The "screenshot" is the stand-in renderer's text view of the screen, written at the end of the frame.

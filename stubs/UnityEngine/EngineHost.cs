@@ -295,7 +295,6 @@ namespace UnityEngine
         // ---- invoke ----
         internal static void AddInvoke(MonoBehaviour b, string m, float t, float rep) => invokes.Add((b, m, Time.time + Math.Max(0, t), rep));
         internal static void CancelInvokes(MonoBehaviour b, string m) => invokes.RemoveAll(i => i.b == b && (m == null || i.m == m));
-        internal static bool IsInvoking(MonoBehaviour b, string m) => invokes.Any(i => i.b == b && (m == null || i.m == m));
 
         static void RunInvokes()
         {

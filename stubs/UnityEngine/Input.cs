@@ -5,7 +5,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1 = 49, A = 97, D = 100, S = 115, W = 119, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323, Menu = 319 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {
@@ -29,17 +29,12 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector3 acceleration { get; private set; } = new Vector3(0, 0, -1);
-        public static bool multiTouchEnabled { get; set; } = true;
         static Touch[] Current => Time.frameCount <= touchFrame ? touchArr
             : touchArr.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled).Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToArray();
         public static int touchCount => Current.Length;
         public static Touch[] touches => (Touch[])Current.Clone();
         public static Touch GetTouch(int index) => Current[index];
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
         public static bool GetMouseButtonDown(int button) => button == 0 && At(mouseDownFrame);
-        public static bool GetMouseButtonUp(int button) => button == 0 && At(mouseUpFrame);
-        public static bool GetKey(KeyCode key) => GetKeyDown(key);
-        public static bool GetKeyDown(KeyCode key) => keyFrame.TryGetValue(key, out var f) && At(f);
         public static bool GetKeyUp(KeyCode key) => keyFrame.TryGetValue(key, out var f) && f == Time.frameCount - 1;
 
         public static void SetMouse(Vector2 position, bool pressed)

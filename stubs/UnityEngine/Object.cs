@@ -25,18 +25,10 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false, null);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)EngineHost.Clone(original, parent, worldPositionStays, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)EngineHost.Clone(original, null, false, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false, (position, rotation));
         public static Object Instantiate(Object original) => EngineHost.Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => EngineHost.Clone(original, parent, false, null);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => EngineHost.Clone(original, parent, worldPositionStays, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => EngineHost.Clone(original, null, false, (position, rotation));
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => EngineHost.Clone(original, parent, false, (position, rotation));
 
         public static void Destroy(Object obj) => Destroy(obj, 0);
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineHost.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -44,13 +36,6 @@ namespace UnityEngine
             else if (go != null) go.keep = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-        public static Object FindObjectOfType(Type t) => FindObjectOfType(t, false);
-        public static Object FindObjectOfType(Type t, bool includeInactive) => EngineHost.FindAll(t, includeInactive).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => EngineHost.FindAll(typeof(T), false).Cast<T>().ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => EngineHost.FindAll(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type t) => EngineHost.FindAll(t, false).ToArray();
     }
 
 
@@ -66,15 +51,12 @@ namespace UnityEngine
             EngineHost.CallMessage(so, "OnEnable");
             return so;
         }
-        public static ScriptableObject CreateInstance(string typeName) => CreateInstance(EngineHost.FindType(typeName));
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         public string text => System.Text.Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
         public override string ToString() => text;
     }
 }

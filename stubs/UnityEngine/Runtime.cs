@@ -32,9 +32,7 @@ namespace UnityEngine
     {
         static void Write(string tag, string msg) => Console.Error.WriteLine("[" + tag + "] " + msg);
         public static void Log(object message) => Write("log", Str(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Write("warning", Str(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Write("error", Str(message));
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Write("exception", exception?.ToString());
@@ -43,11 +41,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9, English = 10,
-        Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17, Icelandic = 19, Indonesian = 20, Italian = 21,
-        Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30,
-        SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39,
-        ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42, Hungarian = 18
+        Chinese = 6, ChineseSimplified = 40, ChineseTraditional = 41
     }
 
     public static class Application
@@ -78,14 +72,7 @@ namespace UnityEngine
         }
         static void Set(string key, object v) { Data[key] = v; Save(); }
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && (v is long || v is int) ? Convert.ToInt32(v) : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out var v) && (v is double || v is float) ? Convert.ToSingle(v) : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
@@ -97,8 +84,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 440;
-        public static float brightness { get; set; } = 1;
     }
 
     public static class SystemInfo

@@ -60,9 +60,7 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
 
         public Transform Find(string n)
         {
@@ -96,7 +94,6 @@ namespace UnityEngine
         public Vector3 lossyScale { get { var p = par != null ? par.lossyScale : Vector3.one; return Vector3.Scale(p, lscale); } }
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
         public Vector3 TransformPoint(Vector3 p) { var w = lrot * Vector3.Scale(lscale, p) + lpos; return par != null ? par.TransformPoint(w) : w; }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -105,13 +102,12 @@ namespace UnityEngine
             var l = Quaternion.Inverse(lrot) * (p - lpos);
             return new Vector3(D(l.x, lscale.x), D(l.y, lscale.y), D(l.z, lscale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
     }
 
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
+        public enum Axis { Horizontal = 0 }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);

@@ -13,9 +13,6 @@ namespace UnityEngine
         byte[] data;
         public string url { get; }
         public string error { get; private set; }
-        public bool isDone => done;
-        public float progress => done ? 1 : 0;
-        public byte[] bytes => data ?? new byte[0];
         public string text => data == null ? "" : Encoding.UTF8.GetString(data);
         public override bool keepWaiting => !done;
 

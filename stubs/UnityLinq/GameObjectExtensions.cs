@@ -13,7 +13,6 @@ namespace Unity.Linq
             readonly List<GameObject> items;
             internal GameObjectEnumerable(List<GameObject> items) { this.items = items; }
             public void ForEach(Action<GameObject> action) { foreach (var g in items) action(g); }
-            public List<GameObject>.Enumerator GetEnumerator() => items.GetEnumerator();
             IEnumerator<GameObject> IEnumerable<GameObject>.GetEnumerator() => items.GetEnumerator();
             IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
         }

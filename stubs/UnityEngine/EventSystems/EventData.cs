@@ -14,21 +14,17 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public bool isValid => gameObject != null;
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId;
         public Vector2 position, delta, pressPosition;
         public InputButton button;
         public int clickCount;

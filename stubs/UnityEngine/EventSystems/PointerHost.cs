@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
         static GameObject mouseTarget, target;
         static bool hooked;
 
-        public static bool IsPressed => data != null;
 
         // The screen point of an object (its pivot), by the engine's one world/screen mapping.
         public static Vector2 ScreenPoint(GameObject go) { return Camera.main.WorldToScreenPoint(go.transform.position); }

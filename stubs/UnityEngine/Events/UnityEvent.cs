@@ -8,10 +8,6 @@ using Newtonsoft.Json.Linq;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 a0);
-    public delegate void UnityAction<T0, T1>(T0 a0, T1 a1);
-    public delegate void UnityAction<T0, T1, T2>(T0 a0, T1 a1, T2 a2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 a0, T1 a1, T2 a2, T3 a3);
 
     // One call set in an asset: a method of the target called by name, with a fixed argument
     // (objectArg, or arg as JSON text) or else with the event's own arguments.
@@ -39,7 +35,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate d) { if (d != null) R.Add(d); }
         protected void Remove(Delegate d) { R.Remove(d); }
-        public void RemoveAllListeners() { R.Clear(); }
 
         // Persistent calls run first, then runtime listeners, as in Unity; a destroyed target is skipped.
         protected void DoInvoke(object[] args)
@@ -86,13 +81,5 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { Add(call); }
         public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { DoInvoke(new object[0]); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-        public void Invoke(T0 a0) { DoInvoke(new object[] { a0 }); }
     }
 }

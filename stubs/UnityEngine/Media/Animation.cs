@@ -43,7 +43,6 @@ namespace UnityEngine
         float t, at;
         bool on;
         internal AnimationState(AnimationClip clip) { this.clip = clip; }
-        public string name => clip.name;
         public float length => clip.length;
         // A playing state runs with Time.time; at the clip's end it stops and rewinds, as a non-looping clip does.
         public float time

@@ -15,7 +15,6 @@ namespace UnityEngine
         float NormalizedTime => state == 0 ? 0 : time0 + (Time.time - at) * m_Speed;
         public float speed { get => m_Speed; set { time0 = NormalizedTime; at = Time.time; m_Speed = value; } }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(stateName), layer, normalizedTime);
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             time0 = !float.IsNegativeInfinity(normalizedTime) ? normalizedTime : stateNameHash == state ? NormalizedTime : 0;
@@ -23,16 +22,7 @@ namespace UnityEngine
             state = stateNameHash;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { shortNameHash = state, normalizedTime = NormalizedTime };
-
         // Unity resets an Animator when its object is disabled.
         void OnDisable() { state = 0; time0 = 0; }
-    }
-
-    public struct AnimatorStateInfo
-    {
-        public int shortNameHash { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash;
     }
 }

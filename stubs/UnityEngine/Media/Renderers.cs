@@ -1,10 +1,7 @@
 // Stand-in for UnityEngine's Renderer and SpriteRenderer (plain state; nothing is drawn; not Unity's code).
 namespace UnityEngine
 {
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
+    public class Renderer : Component { }
 
     public class SpriteRenderer : Renderer
     {

@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine's 2D physics components (Collider2D, BoxCollider2D, CircleCollider2D, Rigidbody2D, Collision2D; plain headless engine; not Unity's code).
+// Stand-in for UnityEngine's 2D physics components (Collider2D, BoxCollider2D, Rigidbody2D, Collision2D; plain headless engine; not Unity's code).
 using System;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum RigidbodyType2D { Dynamic = 0, Static = 2 }
 
     public abstract class Collider2D : Behaviour
     {
@@ -30,16 +30,6 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Physics2D.Shape WorldShape()
-        {
-            var s = transform.lossyScale;
-            return new Physics2D.Shape { circle = true, min = transform.TransformPoint(offset), r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)) };
-        }
-    }
-
     public class Rigidbody2D : Component
     {
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
@@ -47,7 +37,6 @@ namespace UnityEngine
         public float gravityScale = 1;
         public bool simulated = true;
         public Rigidbody2D() { Physics2D.Hook(); }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
     }
 
     // What a collision message receives: collider/rigidbody/gameObject are the other side's, otherCollider this side's.

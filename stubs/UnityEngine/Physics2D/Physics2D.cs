@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
 
-        internal struct Shape { public bool circle; public Vector2 min, max; public float r; }
+        internal struct Shape { public Vector2 min, max; }
 
         // Keyed by instance ids: destroyed objects compare equal to each other under Unity's ==.
         static Dictionary<(int, int), (Collider2D a, Collider2D b, bool trigger)> contacts = new Dictionary<(int, int), (Collider2D, Collider2D, bool)>();
@@ -52,13 +52,6 @@ namespace UnityEngine
 
         static bool Overlap(Shape a, Shape b)
         {
-            if (a.circle && b.circle) return (a.min - b.min).sqrMagnitude < (a.r + b.r) * (a.r + b.r);
-            if (a.circle) (a, b) = (b, a);
-            if (b.circle)
-            {
-                var p = new Vector2(Mathf.Clamp(b.min.x, a.min.x, a.max.x), Mathf.Clamp(b.min.y, a.min.y, a.max.y));
-                return (p - b.min).sqrMagnitude < b.r * b.r;
-            }
             return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y;
         }
 

@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     {
         static Scene active = new Scene { index = -1 };
         public static event Action<Scene, Scene> activeSceneChanged;
-        public static Scene GetActiveScene() => active;
 
         // Like Unity, the load happens at the end of the current frame (EngineHost.Step).
         public static void LoadScene(int sceneBuildIndex) => EngineHost.PendingSceneLoad = () => Load(sceneBuildIndex);

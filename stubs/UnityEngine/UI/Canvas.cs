@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine's Canvas, CanvasGroup and RectOffset (plain headless engine, not Unity's code).
+// Stand-in for UnityEngine's CanvasGroup and RectOffset (plain headless engine, not Unity's code).
 using System;
 
 namespace UnityEngine
 {
-    public sealed class Canvas : Behaviour { }
-
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] float m_Alpha = 1f;
@@ -34,7 +32,5 @@ namespace UnityEngine
     public class RectOffset
     {
         public int left, right, top, bottom;
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
     }
 }

@@ -39,10 +39,6 @@ namespace UnityEngine.UI
         [SerializeField] RectTransform m_Viewport;
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         RectTransform View => m_Viewport != null ? m_Viewport : (RectTransform)transform;
         float Range(int axis) { return m_Content == null ? 0f : Mathf.Max(0f, m_Content.rect.size[axis] - View.rect.size[axis]); }
 
