@@ -1,9 +1,7 @@
 // Tests of the level scripts and input helpers (JOBS.md jobs 39-63), each on a small prefab from tests/Data/Scripts.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using UniRx;
 using UnityEngine;
@@ -21,8 +19,6 @@ public class LevelScriptTests
     {
         H.Fresh();
         sub?.Dispose();
-        foreach (var f in new[] { "ActionQueueDic", "ReplaceCommandDic" })
-            ((IDictionary)typeof(CommandHandler).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         return name == null ? null : H.Spawn("Test/Scripts/" + name);
     }
 

@@ -1,6 +1,5 @@
 // Tests of the level node system (JOBS.md jobs 22-38): nodes, the command queue, checks, setups and actions.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -19,8 +18,6 @@ public class NodeTests
     static GameObject Level(string name)
     {
         Harness.Fresh();
-        foreach (var f in new[] { "ActionQueueDic", "ReplaceCommandDic" })
-            ((IDictionary)typeof(CommandHandler).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         if (SoundManager.Instance == null) new GameObject("Sound").AddComponent<SoundManager>();
         Harness.Frames();
         SoundManager.Instance.dictAudioClipDefault ??= new SoundManager.MyDictionary();
