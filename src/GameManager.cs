@@ -913,6 +913,7 @@ public static class GameManager
         }
         VellenixAnalyticsSdkController.StartLevel("level_"+level.ToString());
         VellenixAnalyticsSdkController.levelTemp = level;
+        EnterTime = Time.realtimeSinceStartup;
         LevelInfo levelInfo = setting.LevelInfos[level];
         
 

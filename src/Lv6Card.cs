@@ -54,7 +54,7 @@ public class Lv6Card : MonoBehaviour
         // Blocks input until the flip finishes; it is hidden again only when the second half ends.
         transStopTouch.gameObject.SetActive(true);
 
-        Image img = GetComponent<Image>();
+        Image img = transCard.GetComponent<Image>();
         img.raycastTarget = false;
 
         Transform trans1 = transCard.GetChild(1).gameObject.activeSelf ? transCard.GetChild(1) : transCard.GetChild(0);

@@ -83,9 +83,10 @@ public class WuShiZiSetOrder : MonoBehaviour
         {
             HNormalPos.SetActive(false);
             HPOSList[n].SetActive(true);
-            // The last correct pose wins at once and leaves that pose showing.
+            // The last correct pose stops the timer, wins at once and leaves that pose showing.
             if (currenNum == PosCountList.Count-1)
             {
+                dt.Kill(false);
                 WinNC.CheckCompletion();
                 return;
             }

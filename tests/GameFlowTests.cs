@@ -91,13 +91,15 @@ public class GameFlowTests
     [Fact]
     public void Job04_ClearingLevelShowsMarkersThenUnlocksAndSaves()
     {
-        var s = Screens(Run(Boot + "click Cell1\nwait 1\nclick Grape\nwait 0.2\nscreen\nclick Watermelon\nwait 0.2\nscreen\nwait 1.2\nscreen"));
+        var o = Run(Boot + "click Cell1\nwait 1\nclick Grape\nwait 0.2\nscreen\nclick Watermelon\nwait 0.2\nscreen\nwait 1.2\nscreen");
+        var s = Screens(o);
         Assert.True(Has(s[1], "Result", "Wrong(Clone) [wrong]"));
         Assert.Contains("Correct(Clone) [correct]", s[2]);
         Assert.DoesNotContain("答对了！", s[2]);
         Assert.Contains("Result \"答对了！\"", s[3]);
         Assert.Equal(new[] { 2, 1, 0 }, Levels.Take(3));
         Assert.Equal(1, (int)Saved("__tc__"));
+        Assert.Contains("[TalkingData] 完成关卡 {关卡=000, 用时=0-10}", o);
     }
 
     [Theory]

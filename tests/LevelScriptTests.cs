@@ -60,10 +60,12 @@ public class LevelScriptTests
         var lv = r.GetComponent<Lv6Card>();
         void Flip(int i) { var c = lv.cardRoot.GetChild(i); lv.SetCurCard(c); lv.TurnCard(c); Assert.True(On(r, "Stop")); H.Seconds(0.6f); }
         bool Up(int i) => lv.cardRoot.GetChild(i).GetChild(0).gameObject.activeSelf;
+        bool Tappable(int i) => lv.cardRoot.GetChild(i).GetComponent<Image>().raycastTarget;
         Flip(0); Flip(1);
         Flip(2); Flip(4);
         H.Seconds(0.6f);
         Assert.Equal(new[] { true, true, false, false, false, false }, Enumerable.Range(0, 6).Select(Up));
+        Assert.Equal(new[] { false, false, true, true, true, true }, Enumerable.Range(0, 6).Select(Tappable));
         Assert.False(On(r, "Stop"));
         Assert.Empty(res);
         foreach (var i in new[] { 2, 3, 4, 5 }) Flip(i);
@@ -351,6 +353,7 @@ public class LevelScriptTests
         Assert.True(On(r, "Bar") && !On(r, "Go"));
         if (!right) seq[0] = (seq[0] + 1) % 5;
         foreach (var n in seq) { game.WuShi(n); H.Seconds(0.8f); if (!right) break; }
+        H.Seconds(game.leaveTime);
         Assert.Equal((right, !right), (On(r, "Done"), On(r, "Lost")));
     }
 
