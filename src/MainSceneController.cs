@@ -8,7 +8,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The main scene's root. It creates itself when the main scene loads, builds the game root, the
 /// UI root, the native-ad area and the fade, and raises OnReady once they exist. The loading scene
-/// holds the scene objects (sound, vibration, back key), which keep themselves across scenes.
+/// holds the scene objects (sound, vibration, back key, privacy and customer service), which exist
+/// as soon as it loads, before the platform answers, and keep themselves across scenes.
 /// </summary>
 public class MainSceneController : MonoBehaviour
 {
@@ -30,7 +31,7 @@ public class MainSceneController : MonoBehaviour
             if (scene.buildIndex == (int)SceneBuildOrder.MainScene)
                 new GameObject("Main", typeof(RectTransform), typeof(MainSceneController));
             else if (scene.buildIndex == (int)SceneBuildOrder.Loading)
-                Addressables.LoadAssetAsync<GameObject>("UI/Scene").Completed += h => DontDestroyOnLoad(Instantiate(h.Result));
+                DontDestroyOnLoad(Instantiate(Addressables.LoadAssetAsync<GameObject>("UI/Scene").WaitForCompletion()));
         };
     }
 

@@ -203,23 +203,16 @@ public class PlatformTests : IDisposable
     }
 
     [Theory, InlineData(true), InlineData(false)]
-    public void Job82_PrivacyDialogAfterInitKefuByItsSwitchAndProtocolPages(bool kefu)
+    public void Job82_PrivacyDialogAtBootKefuByItsSwitchAndProtocolPagesInSettings(bool kefu)
     {
-        Start();
-        Android.Settings.Set("kefu", kefu);
-        try
-        {
-            var root = Harness.Spawn("Test/Platform/Protocol");
-            FensaRexController.Init();
-            Until(() => Log.Contains("privacy policy dialog"));
-            Harness.Frames(2);
-            Assert.Equal(kefu, Harness.Find(root, "Kefu").activeSelf);
-            foreach (var b in new[] { "User", "Privacy", "Agree" }) Harness.Click(root, b);
-            Assert.Contains("user agreement page: http", Log);
-            Assert.Contains("privacy policy page: http", Log);
-            Assert.True(Android.AresPlatform.getInstance().AgreedPrivacyPolicy);
-        }
-        finally { Android.Settings.Reset(); }
+        var dir = Harness.NewDir();
+        File.WriteAllText(Path.Combine(dir, "settings.json"), "{\"kefu\":" + (kefu ? "true" : "false") + "}");
+        var o = Harness.RunGame("wait 9\nscreen\nclick Settings\nclick Agreement\nclick Privacy\nclick AgreePrivacy\nwait 0.5", dir,
+            new Dictionary<string, string> { ["ANDROID_SETTINGS"] = Path.Combine(dir, "settings.json") });
+        Assert.Single(Regex.Matches(o, "privacy policy dialog: http"));
+        Assert.Equal(kefu, o.Contains("Service \"客服\""));
+        foreach (var line in new[] { "user agreement page: http", "privacy policy page: http", "privacy policy agreed: True" })
+            Assert.Contains(line, o);
     }
 
     [Theory, InlineData(true), InlineData(false)]

@@ -44,6 +44,9 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         }
 
         internal void OnDone(Action a) { if (done) a(); else completed += a; }
+
+        // Finishes the load now, in this frame.
+        internal void Complete() { if (pending.Remove(this)) Finish(); }
     }
 
     public struct AsyncOperationHandle<TObject>
@@ -56,6 +59,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public AsyncOperationStatus Status => Op.done ? op.status : AsyncOperationStatus.None;
         public TObject Result => Op.result is TObject t ? t : default(TObject);
         public float PercentComplete => Op.done ? 1f : 0f;
+        public TObject WaitForCompletion() { Op.Complete(); return Result; }
         public event Action<AsyncOperationHandle<TObject>> Completed { add { var h = this; Op.OnDone(() => value(h)); } remove { } }
     }
 }
