@@ -97,7 +97,10 @@ namespace UnityEngine
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             if (pathOrName.Contains('/')) return null;
-            return roots.ToArray().SelectMany(r => r.Subtree(false)).FirstOrDefault(g => g.name == pathOrName);
+            // NAME#N: the Nth active object of that name in tree order, counting from 1.
+            int cut = pathOrName.LastIndexOf('#'), nth = 1;
+            if (cut > 0 && int.TryParse(pathOrName.Substring(cut + 1), out var n) && n > 0) { nth = n; pathOrName = pathOrName.Substring(0, cut); }
+            return roots.ToArray().SelectMany(r => r.Subtree(false)).Where(g => g.name == pathOrName).ElementAtOrDefault(nth - 1);
         }
 
         internal static IEnumerable<Object> FindAll(Type t, bool includeInactive)
