@@ -107,12 +107,16 @@ namespace UnityEngine.EventSystems
             return Release(go);
         }
 
-        // Press, then move by delta in steps with one frame each, then release; frames run in between.
+        // Press, then move one pixel past the drag threshold (so a grab offset taken at drag start holds for the
+        // rest), then by the rest of delta in steps, with one frame each, then release; frames run in between.
         public static bool Drag(GameObject go, Vector2 delta, int steps = 5)
         {
             if (!Press(go)) return false;
             EngineHost.Step();
-            for (int i = 0; i < steps; i++) { Move(delta / steps); EngineHost.Step(); }
+            var first = delta * System.Math.Min(1, (DragThreshold + 1) / delta.magnitude);
+            Move(first);
+            EngineHost.Step();
+            for (int i = 0; i < steps; i++) { Move((delta - first) / steps); EngineHost.Step(); }
             Release(null);
             EngineHost.Step();
             return true;
