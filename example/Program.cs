@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 static class Program
 {
-    const string Usage = "screen | click OBJ | press OBJ | release OBJ | drag OBJ DX DY | type OBJ TEXT | tilt X Y Z | touch N | key NAME | wait SECONDS | quit";
+    const string Usage = "screen | click OBJ | press OBJ | release OBJ | drag OBJ DX DY | type OBJ TEXT | tilt X Y Z | touch N | key NAME | brightness N | focus off|on | wait SECONDS | quit";
 
     static int Main(string[] args)
     {
@@ -22,6 +22,7 @@ static class Program
         {
             if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
             else if (args[i] == "--fast") fast = true;
+            else if (args[i] == "--language" && i + 1 < args.Length) Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true);
             else assets = args[i];
         }
         Console.SetError(Console.Out);
@@ -94,12 +95,23 @@ static class Program
                     return 1;
                 case "touch":
                     int n = int.Parse(rest);
-                    Input.SetTouches(Enumerable.Range(0, n).Select(i => new Touch { fingerId = i, position = new Vector2(540 + 50 * i, 960), phase = TouchPhase.Stationary }).ToArray());
+                    Input.SetTouches(Enumerable.Range(0, n).Select(i => new Touch { fingerId = i, position = new Vector2(540 + 50 * i, 960), phase = i < Input.touchCount ? TouchPhase.Stationary : TouchPhase.Began }).ToArray());
                     Say(n + " fingers touching");
                     return 1;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                     Say("pressed key " + rest);
+                    return 1;
+                case "brightness":
+                    int b = int.Parse(rest);
+                    if (b < 0 || b > 255) throw new ArgumentOutOfRangeException(nameof(b));
+                    Android.SettingsSystem.ScreenBrightness = b;
+                    Say("screen brightness " + b);
+                    return 1;
+                case "focus":
+                    if (rest != "on" && rest != "off") throw new ArgumentException(rest);
+                    EngineHost.Focus(rest == "on");
+                    Say("focus " + rest);
                     return 1;
             }
             string name = rest, arg = "";
