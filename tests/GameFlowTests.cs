@@ -1,6 +1,5 @@
 // Game flow and screens (jobs 1-16): the booted game in its own process on a data folder (a save written before where a later state is needed), the notice panel in-process.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -18,13 +17,7 @@ public class GameFlowTests
     string Run(string script, string system = null, string settings = null)
     {
         if (system != null) File.WriteAllText(SavePath, "{\"System\":{" + system + "}}");
-        Dictionary<string, string> env = null;
-        if (settings != null)
-        {
-            File.WriteAllText(Path.Combine(dir, "settings.json"), settings);
-            env = new Dictionary<string, string> { ["ANDROID_SETTINGS"] = Path.Combine(dir, "settings.json") };
-        }
-        return Harness.RunGame(script, dir, env).Replace("\r", "");
+        return Harness.RunGame(script, dir, settings).Replace("\r", "");
     }
 
     JToken Saved(string key) => File.Exists(SavePath) ? JObject.Parse(File.ReadAllText(SavePath))["System"][key] : null;

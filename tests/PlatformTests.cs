@@ -205,10 +205,8 @@ public class PlatformTests : IDisposable
     [Theory, InlineData(true), InlineData(false)]
     public void Job82_PrivacyDialogAtBootKefuByItsSwitchAndProtocolPagesInSettings(bool kefu)
     {
-        var dir = Harness.NewDir();
-        File.WriteAllText(Path.Combine(dir, "settings.json"), "{\"kefu\":" + (kefu ? "true" : "false") + "}");
-        var o = Harness.RunGame("wait 9\nscreen\nclick Settings\nclick Agreement\nclick Privacy\nclick AgreePrivacy\nwait 0.5", dir,
-            new Dictionary<string, string> { ["ANDROID_SETTINGS"] = Path.Combine(dir, "settings.json") });
+        var o = Harness.RunGame("wait 9\nscreen\nclick Settings\nclick Agreement\nclick Privacy\nclick AgreePrivacy\nwait 0.5", null,
+            "{\"kefu\":" + (kefu ? "true" : "false") + "}");
         Assert.Single(Regex.Matches(o, "privacy policy dialog: http"));
         Assert.Equal(kefu, o.Contains("Service \"客服\""));
         foreach (var line in new[] { "user agreement page: http", "privacy policy page: http", "privacy policy agreed: True" })
