@@ -115,15 +115,16 @@ namespace FensaRex
         /// </summary>
         public static void ShowInterstitialAd(string eventType)
         {
-            // Exceptions from the Java call are caught, so the analytics event below is still sent
-            // when the show call throws.
+            // Exceptions from the Java call are logged, and no analytics event is sent for an ad
+            // that was not shown.
             try
             {
                 instance.Call("showInterstitialAd", AndroidSDKUtility.SDK.activity,eventType);
             }
             catch (System.Exception e)
             {
-
+                Debug.LogException(e);
+                return;
             }
 
             string eventName = "展示插屏";
@@ -151,15 +152,16 @@ namespace FensaRex
         /// </summary>
         public static void ShowInterstitialVideoAd(string eventType)
         {
-            // Same pattern as the plain interstitial: a failed Java call still logs the view
-            // event.
+            // Same pattern as the plain interstitial: a failed Java call is logged and sends no
+            // view event.
             try
             {
                 instance.Call("showInterstitialVideoAd", AndroidSDKUtility.SDK.activity,eventType);
             }
             catch (System.Exception e)
             {
-                
+                Debug.LogException(e);
+                return;
             }
 
             
