@@ -163,12 +163,13 @@ public static class CommandHandler
         if (executeType == ExecuteType.WaitForAllActionDone)
         {
             Observable.EveryUpdate().Where(_ => ActionQueueDic.Values.All(n => n.ActionQueue.Count == 0)).Take(1)
+                .SelectMany(observable)
                 .DoOnCompleted(() =>
                 {
                     MessageBroker.Default.Publish(new CommandCompleteMessage
                         { CommandTitle = CommandTitle, CommandLine = QueueLine });
                 })
-                .Subscribe(_ => { observable.Subscribe(); });
+                .Subscribe();
             return;
         }
 
@@ -188,7 +189,7 @@ public static class CommandHandler
                     // added to the queue.
                     ActionQueue.Remove(observable); //連結好Command被Cancel時 可不被call
                     MessageBroker.Default.Publish(
-                        new CommandCompleteMessage { CommandTitle = CommandTitle });
+                        new CommandCompleteMessage { CommandTitle = CommandTitle, CommandLine = QueueLine });
                 })
                 .DoOnCancel(() => ActionQueue.Remove(observable))
                 .DoOnError(_ => ActionQueue.Remove(observable));

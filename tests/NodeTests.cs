@@ -89,6 +89,17 @@ public class NodeTests
         Assert.Equal(new[] { "b@0", "stand-in" }, Take(log));
         replaced.OnCompleted();
         Assert.Equal(new[] { "c@0" }, Take(log));
+        // Waiting for all done reports complete when its command ends, not when it starts.
+        Level(null);
+        var ends = new List<string>();
+        MessageBroker.Default.Receive<CommandHandler.CommandCompleteMessage>().Subscribe(m => ends.Add(m.CommandTitle));
+        var w = new Subject<Unit>();
+        w.ExecuteCommand(Ex.WaitForAllActionDone, "w");
+        Harness.Frames(2);
+        Assert.Equal(new[] { "w@0" }, Take(log));
+        Assert.Empty(ends);
+        w.OnCompleted();
+        Assert.Equal(new[] { "w" }, ends);
     }
 
     // A running head "a" and a waiting "b" on one line, then "n" by each policy; the start order before and after "a" ends.
