@@ -22,10 +22,10 @@ public class OnTriggerEnterSetup : MonoBehaviour
         // Only the collider on tr counts; other colliders are only logged.
         if (tr == collision.transform)
         {
+            // Set before the callbacks run, so a check reading isEnter sees this enter.
+            isEnter = true;
             TriggerEnterNc?.CheckCompletion();
             EnterEvent?.Invoke();
-            // Set after the callbacks run, so a callback reading isEnter still sees the old value.
-            isEnter = true;
         }
     }
 
@@ -37,9 +37,9 @@ public class OnTriggerEnterSetup : MonoBehaviour
         }
         if (tr == collision.transform)
         {
+            isEnter = false;
             TriggerExitNc?.CheckCompletion();
             ExitEvent?.Invoke();
-            isEnter = false;
         }
     }
 }
