@@ -16,6 +16,7 @@ public class ShackSetup : MonoBehaviour, IPointerDownHandler,IPointerUpHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        lastPos = transform.position;
         InvokeRepeating("getSpeed", 0, 0.1f);
     }
 

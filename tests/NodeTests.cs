@@ -315,6 +315,13 @@ public class NodeTests
         for (int i = 1; i <= 3; i++) { sh.transform.position += Vector3.right * i; Harness.Seconds(0.1f); }
         PointerHost.Release(null);
         Assert.Equal("Shake", Fired(s));
+        // A new hold where it now stands: one jolt alone is no shake.
+        PointerHost.Press(sh);
+        Harness.Seconds(0.1f);
+        sh.transform.position += Vector3.right;
+        Harness.Seconds(0.2f);
+        PointerHost.Release(null);
+        Assert.Equal("", Fired(s));
         // Both taps land in one frame, so the game's 50 ms wall-clock wait cannot split them on a slow machine.
         foreach (var m in new[] { Go(r, "M1"), Go(r, "M2") }) { PointerHost.Press(m); PointerHost.Release(m); }
         WaitFor(() => s.Contains("Ok+Complete"));
