@@ -86,6 +86,7 @@ public class ClickOrderCheck : MonoBehaviour, INodeCompletionCheck
                     {
                         Destroy(index);
                     }
+                    currentIndexs.Clear();
                     CheckWhenFalse?.CheckCompletion();
                     Clear();
                 }

@@ -19,6 +19,6 @@ public class ClickPositionToRect : MonoBehaviour
             RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, (Vector2)Input.mousePosition, c,out pos);
             Debug.Log(pos);
             rect.anchoredPosition = pos ;
-        });
+        }).AddTo(this);
     }
 }

@@ -27,6 +27,6 @@ public class MobileBrightnessSetup : MonoBehaviour, INodeSetup
         int brightness = settingsSystem.CallStatic<int>("getInt", contentResolver, "screen_brightness");
 
         // 亮度的范围通常是 0 到 255，需要转换到 0 到 1 的范围
-        return brightness / 256.0f;
+        return brightness / 255.0f;
     }
 }
