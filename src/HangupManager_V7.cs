@@ -231,14 +231,27 @@ public static class HangupManager_New {
 			dictElementDressData.Add(newElementDress.elementName, newElementDress);
 		}
 
-		// The defaults built above are used only when nothing is saved; saved values replace them
-		// in full, so settings changes do not reach lists that are already saved.
+		// Saved values replace the defaults built above. A saved list shorter than its defaults (tree
+		// levels, stages, elements or outfits added to the settings since) keeps the defaults past
+		// its end; a tree level added that way starts not reached.
 		currentTreeLevel = SaveHandler.GetSystemData(SAVE_HANGUP_TREELEVEL, currentTreeLevel);
-		trunkDataState = SaveHandler.GetSystemData(SAVE_HANGUP_TRUNKDATA, trunkDataState);
-		elementState = SaveHandler.GetSystemData(SAVE_HANGUP_ELEMENTDATA, elementState);
-		ExtraLevelDataState = SaveHandler.GetSystemData(SAVE_HANGUP_EXTRALEVELDATA, ExtraLevelDataState);
+		trunkDataState = AddMissing(SaveHandler.GetSystemData(SAVE_HANGUP_TRUNKDATA, trunkDataState), trunkDataState.Select(a => 0).ToList());
+		elementState = AddMissing(SaveHandler.GetSystemData(SAVE_HANGUP_ELEMENTDATA, elementState), elementState);
+		ExtraLevelDataState = AddMissing(SaveHandler.GetSystemData(SAVE_HANGUP_EXTRALEVELDATA, ExtraLevelDataState), ExtraLevelDataState);
 
+		var defaultDressData = dictElementDressData;
 		dictElementDressData = SaveHandler.GetSystemData(SAVE_HANGUP_DRESSDATA, dictElementDressData);
+		foreach(var item in defaultDressData) {
+			if(!dictElementDressData.ContainsKey(item.Key)) {
+				dictElementDressData.Add(item.Key, item.Value);
+			}
+			AddMissing(dictElementDressData[item.Key].listDressData, item.Value.listDressData);
+		}
+	}
+
+	private static List<T> AddMissing<T>(List<T> saved, List<T> defaults) {
+		saved.AddRange(defaults.Skip(saved.Count));
+		return saved;
 	}
 
 	/// <summary>
