@@ -23,13 +23,15 @@ public class CaiShenCreate : MonoBehaviour
         if(canCrate)
         {
             // Schedules itself again, so each outside call starts its own repeating chain.
-            DOTween.Sequence().AppendInterval(DuringTime).AppendCallback(() => { StartCreate(); });
+            DOTween.Sequence().AppendInterval(DuringTime).AppendCallback(() => { StartCreate(); }).SetTarget(this);
         }
 
     }
 	public void StopCreate()
     {
         canCrate = false;
+        // Drops every spawn still pending, from each chain and from a line boom.
+        DOTween.Kill(this);
     }
 
 	/// <summary>
@@ -57,8 +59,13 @@ public class CaiShenCreate : MonoBehaviour
             {
                 canCrate = true;
                 StartCreate();
-            });
-        });
+            }).SetTarget(this);
+        }).SetTarget(this);
         
+    }
+
+    private void OnDestroy()
+    {
+        DOTween.Kill(this);
     }
 }
