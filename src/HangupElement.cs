@@ -55,9 +55,9 @@ public class HangupElement : MonoBehaviour
             col.OnPointerClickAsObservable().Subscribe(e =>
             {
                 
-                // One tween field serves all children, so tapping a second child kills the first
-                // child's bounce without resetting its scale.
-                if(tw!=null) tw.Kill();
+                // One tween field serves all children, so tapping a second child completes the
+                // first child's bounce, which ends at that child's scale.
+                if(tw!=null) tw.Kill(true);
                 _.transform.localScale = oldScale;
                 tw = _.transform.DOPunchScale(new Vector3(0.1f,0.2f,0), 0.2f, 1).SetLoops(10, LoopType.Yoyo);
 
