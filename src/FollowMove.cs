@@ -20,9 +20,10 @@ public class FollowMove : MonoBehaviour
             if (dis > 0.05f)
             {
                 var diff = transform.position - target.position;
-                // Moves a fixed world distance of speed * deltaTime toward the target each frame.
+                // Moves a fixed world distance of speed * deltaTime toward the target each frame,
+                // landing on it when that step is longer than dis.
                 // Example: dis 2, speed 4, dt 0.01 scales diff by 0.98, so it closes 0.04.
-                transform.position = target.position + diff * (1 - speed * Time.deltaTime / dis);
+                transform.position = target.position + diff * Mathf.Max(0, 1 - speed * Time.deltaTime / dis);
             }
         }
     }

@@ -506,6 +506,11 @@ public class LevelScriptTests
         Go(r, "F").GetComponent<FollowMove>().setCanMove(false);
         H.Seconds(0.5f);
         Near(4, Vector3.Distance(Tr(r, "F").position, Tr(r, "T").position));
+        // A step longer than the distance lands on the target rather than past it.
+        var f = Go(r, "F").GetComponent<FollowMove>();
+        f.speed = 300; f.setCanMove(true);
+        H.Seconds(0.1f);
+        Near(0, Vector3.Distance(Tr(r, "F").position, Tr(r, "T").position));
         Assert.Equal(xs, xs.Select(x => Tr(r, "R" + x).position.x).OrderBy(x => x));
         var m = Go(r, "M").GetComponent<RelativeMoveAniControl>();
         m.DoAni(); m.DoAni();
