@@ -38,6 +38,7 @@ public class WuShiZiSetOrder : MonoBehaviour
             PosCountList[POSCount-1] = 4;
         }
         currentIndex = 0;
+        currenNum = 0;
         doPos(PosCountList[currentIndex]);
     }
     public void doPos(int n)

@@ -338,16 +338,21 @@ public class LevelScriptTests
     {
         var r = Level("WuShiZi");
         var game = r.GetComponent<WuShiZiSetOrder>();
-        game.RandomPOS();
-        var seq = new List<int>();
-        int last = -1;
-        for (int i = 0; i < 600 && !On(r, "In"); i++)
+        List<int> Shown()
         {
-            var now = Enumerable.Range(0, 5).FirstOrDefault(k => On(r, "P/" + k), -1);
-            if (now >= 0 && last < 0) seq.Add(now);
-            last = now;
-            H.Frames();
+            game.RandomPOS();
+            var seq = new List<int>();
+            int last = -1;
+            for (int i = 0; i < 600 && !On(r, "In"); i++)
+            {
+                var now = Enumerable.Range(0, 5).FirstOrDefault(k => On(r, "P/" + k), -1);
+                if (now >= 0 && last < 0) seq.Add(now);
+                last = now;
+                H.Frames();
+            }
+            return seq;
         }
+        var seq = Shown();
         Assert.Equal(3, seq.Count);
         Assert.Contains(4, seq);
         Assert.True(On(r, "Bar") && !On(r, "Go"));
@@ -355,6 +360,11 @@ public class LevelScriptTests
         foreach (var n in seq) { game.WuShi(n); H.Seconds(0.8f); if (!right) break; }
         H.Seconds(game.leaveTime);
         Assert.Equal((right, !right), (On(r, "Done"), On(r, "Lost")));
+        // A new round checks its first pose against its own first slot: neither won nor lost yet.
+        foreach (var p in new[] { "Done", "Lost", "In" }) Go(r, p).SetActive(false);
+        game.WuShi(Shown()[0]);
+        H.Seconds(0.8f);
+        Assert.False(On(r, "Done") || On(r, "Lost"));
     }
 
     [Fact]
