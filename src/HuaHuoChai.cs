@@ -6,6 +6,7 @@ public class HuaHuoChai : MonoBehaviour
     public float NeedTime = 0.5f;
     public NodeController finishNode;
     public GameObject StartPoint, EndPoint;
+    Sequence timer;
     /// <summary>
     /// finishNode is checked only if EndPoint is touched within NeedTime seconds of StartPoint.
     /// Matching is by object name.
@@ -15,7 +16,9 @@ public class HuaHuoChai : MonoBehaviour
         if(collision.name== StartPoint.name)
         {
             isStart = true;
-            DOTween.Sequence().AppendInterval(NeedTime).AppendCallback(()=> {
+            // A new start restarts the time, so an earlier start's timer cannot end it.
+            timer.Kill();
+            timer = DOTween.Sequence().AppendInterval(NeedTime).AppendCallback(()=> {
                 isStart = false;
             });
             return;
