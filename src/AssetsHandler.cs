@@ -140,13 +140,20 @@ public static class AssetsHandler
             yield return null;
         }
 
-        // On a failed load the chain stops here: later assets are skipped and the game chain never
-        // starts, so progress stays below 1.
+        // A loaded asset is held for later screens; a failed load is released and skipped, and the
+        // chain goes on with the next asset.
         if (temp.Status == AsyncOperationStatus.Succeeded)
         {
             currentLoadedAssetsCount++;
             currentAssetsLoadingProgress = 0;
             UiAssetsDic.Add(GameManager.PreloadingUiAssets[index], temp.Result);
+            AssetDic.Add(GameManager.PreloadingUiAssets[index], temp.Result);
+            yield return LoadUiAsset(index + 1);
+        }
+        else
+        {
+            Addressables.Release(temp);
+            currentLoadedAssetsCount++;
             yield return LoadUiAsset(index + 1);
         }
     }
@@ -176,12 +183,19 @@ public static class AssetsHandler
             yield return null;
         }
 
-        // On failure the remaining game assets are skipped.
+        // On failure the handle is released and the next game asset loads.
         if (temp.Status == AsyncOperationStatus.Succeeded)
         {
             currentLoadedAssetsCount++;
             currentAssetsLoadingProgress = 0;
             GameAssetsDic.Add(GameManager.PreloadingGameAssets[index], temp.Result);
+            AssetDic.Add(GameManager.PreloadingGameAssets[index], temp.Result);
+            yield return LoadGameAsset(index + 1);
+        }
+        else
+        {
+            Addressables.Release(temp);
+            currentLoadedAssetsCount++;
             yield return LoadGameAsset(index + 1);
         }
     }

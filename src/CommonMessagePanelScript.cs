@@ -23,9 +23,9 @@ public class CommonMessagePanelScript : MonoBehaviour {
 		ac = GetComponent<PanelAnimationController>();
 		gameObject.SetActive(false);
 
-		// Zip pairs each click with an enable, so a panel that was shown once closes once per
-		// click even if clicked again.
-		Observable.Zip(ComfirmButton.OnClickAsObservable(), gameObject.OnEnableAsObservable())
+		// Each enable takes the first click only, so clicks made while the panel closes are not
+		// kept for the next message.
+		gameObject.OnEnableAsObservable().SelectMany(ComfirmButton.OnClickAsObservable().Take(1))
 			.Subscribe(_ => {
 				ac.OnClose.OnNext(
 					() => {

@@ -1,9 +1,12 @@
 // Game flow and screens (jobs 1-16): the booted game in its own process on a data folder (a save written before where a later state is needed), the notice panel in-process.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UniRx;
+using UnityEngine.AddressableAssets;
 using UnityEngine.UI;
 using Xunit;
 
@@ -65,6 +68,18 @@ public class GameFlowTests
         Assert.True(Has(s[2], "GameRoot", "UiRoot", "LevelSelect(Clone)"));
         Assert.Contains("Common(Clone)", s[2]);
         Assert.DoesNotContain("InGame(Clone)", s[2]);
+        // A preload that fails is skipped and the rest still load; a loaded asset is held for the next screen.
+        Harness.Fresh();
+        AssetsHandler.Initialize();
+        var enter = (Subject<Unit>)typeof(GameManager).GetField("onEnterLoadingScene", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        var wrong = new AssetReference("UI/Wrong");
+        GameManager.PreloadingUiAssets = new List<AssetReference> { new AssetReference("UI/None"), wrong };
+        enter.OnNext(Unit.Default);
+        Harness.Frames(9);
+        Assert.Equal((1f, "Wrong"), (AssetsHandler.LoadingProgress, AssetsHandler.LoadedUiAssets.Single().name));
+        GameManager.PreloadingUiAssets = new List<AssetReference> { wrong };
+        enter.OnNext(Unit.Default);
+        Assert.Single(AssetsHandler.LoadedUiAssets);
     }
 
     [Fact]
@@ -249,6 +264,15 @@ public class GameFlowTests
         Harness.Seconds(0.3f);
         Assert.False(Harness.Find(ui, "Notice").activeSelf);
         Assert.True(done);
+        // A second tap while it closes is not kept: the next message stays until tapped.
+        MessageBroker.Default.Publish(new ShowNoticeMessage { Message = "again" });
+        Harness.Frames();
+        Harness.Click(ui, "Notice/NoticeOK");
+        Harness.Click(ui, "Notice/NoticeOK");
+        Harness.Seconds(0.3f);
+        MessageBroker.Default.Publish(new ShowNoticeMessage { Message = "last", ComfirmAction = () => done = false });
+        Harness.Seconds(0.3f);
+        Assert.True(Harness.Find(ui, "Notice").activeSelf && done);
     }
 
     [Fact]
