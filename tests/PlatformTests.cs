@@ -180,6 +180,15 @@ public class PlatformTests : IDisposable
             Assert.Equal("hello friend", result);
             Assert.DoesNotContain("[exception]", Log);
             Assert.DoesNotContain("[error]", Log);
+            // With the token page out of reach at start the token key stays empty; a later translation still goes out.
+            Environment.SetEnvironmentVariable("WWW_HOSTS", "translate.google.cn=127.0.0.1:1");
+            tu = new GameObject("Translate").AddComponent<TranslateUtility>();
+            Until(() => Log.Replace("\r", "").Contains("tkk=\n"));
+            Environment.SetEnvironmentVariable("WWW_HOSTS", "translate.google.cn=127.0.0.1:" + server.Port);
+            result = null;
+            tu.TranslateAsObservable("你好朋友", "zh-CN", "en").Subscribe(r => result = r);
+            Until(() => result != null);
+            Assert.Equal("hello friend", result);
         }
         finally { Environment.SetEnvironmentVariable("WWW_HOSTS", null); }
     }
