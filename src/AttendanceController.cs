@@ -46,13 +46,15 @@ public class AttendanceController : MonoBehaviour
         UnityDispatcher.OnAppFocusChange.Where(n=>n).Subscribe(_ => Refresh()).AddTo(this);
 
 
-        // Ticks only while remainTime is above zero, and Refresh restarts it. For example, 3725 s
-        // shows as 01:02:05.
-        Observable.EveryUpdate().Where(_ => remainTime > 0).Subscribe(_ =>
+        // Ticks while the countdown shows; once it runs out, Refresh reads the state again until
+        // sign-in opens. For example, 3725 s shows as 01:02:05.
+        Observable.EveryUpdate().Where(_ => RemainText.gameObject.activeSelf).Subscribe(_ =>
         {
             remainTime -= Time.deltaTime;
             var t = Convert.ToInt32(remainTime);
             RemainText.text = string.Format("{0:00}:{1:00}:{2:00}", t / 3600, t % 3600 / 60, t % 60);
+            if (remainTime <= 0)
+                Refresh();
         }).AddTo(this);
 
         AdSignupButton.OnClickAsObservable().Subscribe(_ =>

@@ -246,6 +246,13 @@ public class GameFlowTests
         Assert.True(Has(s[1], "Day1 [signed]", "VideoSignIn \"看视频签到\""));
         Assert.Contains("reward ad signup shown", s[1]);
         Assert.Equal((3, 2), (Keys, (int)Saved("su_c")));
+        // The countdown runs out with the panel open (a zone whose midnight comes two minutes after start): sign-in opens.
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), off = ((86310 - now % 86400 + 86400) % 86400 / 60 * 60 + 43200) % 86400 - 43200;
+        File.WriteAllBytes(Path.Combine(dir, "tz"), "TZif"u8.ToArray().Concat(new byte[35]).Concat(new byte[] { 1, 0, 0, 0, 4, (byte)(off >> 24), (byte)(off >> 16), (byte)(off >> 8), (byte)off, 0, 0, 65, 65, 65, 0 }).ToArray());
+        Environment.SetEnvironmentVariable("TZ", Path.Combine(dir, "tz"));
+        try { s = Screens(Run(Boot + "click SignIn\nwait 150\nscreen", "\"su_c\":1,\"su_d\":\"" + DateTimeOffset.FromUnixTimeSeconds(now + off).ToString("yyyy-MM-dd") + "T00:00:00\"")); }
+        finally { Environment.SetEnvironmentVariable("TZ", null); }
+        Assert.True(Has(s[1], "Day1 [signed]", "VideoSignIn \"看视频签到\""));
     }
 
     [Fact]
