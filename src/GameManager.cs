@@ -559,7 +559,7 @@ public static class GameManager
         {
             onEnterHangupScene.OnNext(new Unit());
             ClearCurrentLevelIndex();
-            PendingAssets = PreloadingGameAssets.Union(PreloadingGameAssets).ToList();
+            PendingAssets = PreloadingGameAssets.Union(PreloadingUiAssets).ToList();
             PreloadingUiAssets = setting.HangupUiReferences.ToList();
             PreloadingGameAssets.Clear();
             VellenixAdSdkController.HideBannerAd();

@@ -69,13 +69,10 @@ public class ShopVideoChoosePanel : MonoBehaviour
         }
         ).AddTo(this);
 
-        // Zip pairs each click with an enable, so every button closes the panel at most once per
-        // opening.
-        Observable.Zip(new IObservable<Unit>[]
-        {
-            ComfirmButton.OnClickAsObservable(),
-            gameObject.OnEnableAsObservable()
-        }).Subscribe(_ =>
+        // Each opening takes one click of each button until it closes, so every button closes the
+        // panel at most once per opening and no click is kept for the next.
+        gameObject.OnEnableAsObservable().SelectMany(ComfirmButton.OnClickAsObservable().Take(1).TakeUntilDisable(this))
+        .Subscribe(_ =>
         {
             ac.OnClose.OnNext(() =>
             {
@@ -86,11 +83,8 @@ public class ShopVideoChoosePanel : MonoBehaviour
         .AddTo(this);
 
         //商店按钮动画
-        Observable.Zip(new IObservable<Unit>[]
-        {
-            shopButton.OnClickAsObservable(),
-            gameObject.OnEnableAsObservable()
-        }).Subscribe(_ =>
+        gameObject.OnEnableAsObservable().SelectMany(shopButton.OnClickAsObservable().Take(1).TakeUntilDisable(this))
+        .Subscribe(_ =>
         {
             ac.OnClose.OnNext(() =>
             {
@@ -101,11 +95,8 @@ public class ShopVideoChoosePanel : MonoBehaviour
         .AddTo(this);
 
         //视频按钮动画
-        Observable.Zip(new IObservable<Unit>[]
-        {
-            videoButton.OnClickAsObservable(),
-            gameObject.OnEnableAsObservable()
-        }).Subscribe(_ =>
+        gameObject.OnEnableAsObservable().SelectMany(videoButton.OnClickAsObservable().Take(1).TakeUntilDisable(this))
+        .Subscribe(_ =>
         {
             ac.OnClose.OnNext(() =>
             {
