@@ -189,6 +189,12 @@ public class PlatformTests : IDisposable
             tu.TranslateAsObservable("你好朋友", "zh-CN", "en").Subscribe(r => result = r);
             Until(() => result != null);
             Assert.Equal("hello friend", result);
+            // A translation that gets no answer reaches the caller as an error.
+            Environment.SetEnvironmentVariable("WWW_HOSTS", "translate.google.cn=127.0.0.1:1");
+            Exception error = null;
+            tu.TranslateAsObservable("你好朋友", "zh-CN", "en").DoOnError(e => error = e).Subscribe(r => result = r);
+            Until(() => error != null);
+            Assert.NotNull(error);
         }
         finally { Environment.SetEnvironmentVariable("WWW_HOSTS", null); }
     }

@@ -106,7 +106,8 @@ namespace UniRx
             {
                 bool more;
                 try { more = e.MoveNext(); }
-                catch (Exception ex) { o.OnError(ex); yield break; }
+                // Only the wrapped form hands a throw to the observer; the observer form's throw goes to the coroutine runner.
+                catch (Exception ex) when (unitAtEnd) { o.OnError(ex); yield break; }
                 if (!more) break;
                 yield return e.Current;
             }
