@@ -167,32 +167,34 @@ public class PlatformTests : IDisposable
     public void Job21_TranslateHelperGetsTokenAndTranslationFromTheService()
     {
         using var server = new Server("TranslateServer");
-        Environment.SetEnvironmentVariable("WWW_HOSTS", "translate.google.cn=127.0.0.1:" + server.Port);
+        void PointAt(int port) => Environment.SetEnvironmentVariable("WWW_HOSTS", "translate.google.cn=127.0.0.1:" + port);
+        PointAt(server.Port);
         try
         {
             Start();
             var tu = new GameObject("Translate").AddComponent<TranslateUtility>();
+            string Translate()
+            {
+                string result = null;
+                tu.TranslateAsObservable("你好朋友", "zh-CN", "en").Subscribe(r => result = r);
+                Until(() => result != null);
+                return result;
+            }
             Until(() => Log.Contains("bonjour mon ami"));
             Assert.Matches(@"\[log\] tkk=\d+\.\d+\n", Log.Replace("\r", ""));
-            string result = null;
-            tu.TranslateAsObservable("你好朋友", "zh-CN", "en").Subscribe(r => result = r);
-            Until(() => result != null);
-            Assert.Equal("hello friend", result);
+            Assert.Equal("hello friend", Translate());
             Assert.DoesNotContain("[exception]", Log);
             Assert.DoesNotContain("[error]", Log);
             // With the token page out of reach at start the token key stays empty; a later translation still goes out.
-            Environment.SetEnvironmentVariable("WWW_HOSTS", "translate.google.cn=127.0.0.1:1");
+            PointAt(1);
             tu = new GameObject("Translate").AddComponent<TranslateUtility>();
             Until(() => Log.Replace("\r", "").Contains("tkk=\n"));
-            Environment.SetEnvironmentVariable("WWW_HOSTS", "translate.google.cn=127.0.0.1:" + server.Port);
-            result = null;
-            tu.TranslateAsObservable("你好朋友", "zh-CN", "en").Subscribe(r => result = r);
-            Until(() => result != null);
-            Assert.Equal("hello friend", result);
+            PointAt(server.Port);
+            Assert.Equal("hello friend", Translate());
             // A translation that gets no answer reaches the caller as an error.
-            Environment.SetEnvironmentVariable("WWW_HOSTS", "translate.google.cn=127.0.0.1:1");
+            PointAt(1);
             Exception error = null;
-            tu.TranslateAsObservable("你好朋友", "zh-CN", "en").DoOnError(e => error = e).Subscribe(r => result = r);
+            tu.TranslateAsObservable("你好朋友", "zh-CN", "en").DoOnError(e => error = e).Subscribe(_ => { });
             Until(() => error != null);
             Assert.NotNull(error);
         }
