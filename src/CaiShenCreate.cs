@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 /// <summary>
-/// Spawns a random ThingList item under this transform every DuringTime seconds while canCrate
+/// Spawns a random ThingList item under this transform every DuringTime seconds while canCreate
 /// stays true.
 /// </summary>
 public class CaiShenCreate : MonoBehaviour
@@ -10,17 +10,17 @@ public class CaiShenCreate : MonoBehaviour
     //红包，元宝，便便，炸弹
     public List<GameObject> ThingList;
     public float DuringTime = 3;
-    bool canCrate = true;
+    bool canCreate = true;
     public List<Transform> boomPosition;
     public void StartCreate()
     {
-        int ran = Random.Range(0, ThingList.Count);
-        GameObject gg = Instantiate(ThingList[ran], transform);
-        gg.SetActive(true);
-        gg.transform.localPosition = Vector3.zero;
-        gg.transform.localScale = Vector3.zero;
-        gg.transform.DOScale(Vector3.one, 0.5f);
-        if(canCrate)
+        int index = Random.Range(0, ThingList.Count);
+        GameObject thing = Instantiate(ThingList[index], transform);
+        thing.SetActive(true);
+        thing.transform.localPosition = Vector3.zero;
+        thing.transform.localScale = Vector3.zero;
+        thing.transform.DOScale(Vector3.one, 0.5f);
+        if(canCreate)
         {
             // Schedules itself again, so each outside call starts its own repeating chain.
             DOTween.Sequence().AppendInterval(DuringTime).AppendCallback(() => { StartCreate(); }).SetTarget(this);
@@ -29,7 +29,7 @@ public class CaiShenCreate : MonoBehaviour
     }
 	public void StopCreate()
     {
-        canCrate = false;
+        canCreate = false;
         // Drops every spawn still pending, from each chain and from a line boom.
         DOTween.Kill(this);
     }
@@ -49,15 +49,15 @@ public class CaiShenCreate : MonoBehaviour
         DOTween.Sequence().AppendInterval(DuringTime).AppendCallback(() => {
             for (int i = 0; i < boomPosition.Count; i++)
             {
-                GameObject gg = Instantiate(ThingList[3], boomPosition[i]);
-                gg.SetActive(true);
-                gg.transform.localPosition = Vector3.zero;
-                gg.transform.localScale = Vector3.zero;
-                gg.transform.DOScale(Vector3.one, 0.5f);
+                GameObject thing = Instantiate(ThingList[3], boomPosition[i]);
+                thing.SetActive(true);
+                thing.transform.localPosition = Vector3.zero;
+                thing.transform.localScale = Vector3.zero;
+                thing.transform.DOScale(Vector3.one, 0.5f);
             }
             DOTween.Sequence().AppendInterval(DuringTime).AppendCallback(() =>
             {
-                canCrate = true;
+                canCreate = true;
                 StartCreate();
             }).SetTarget(this);
         }).SetTarget(this);
