@@ -84,15 +84,15 @@ public class ReciveCaiShen : MonoBehaviour
                 break;
         }
     }
-    void ReciveFail(GameObject gg)
+    void ReciveFail(GameObject caught)
     {
-        Destroy(gg);
+        Destroy(caught);
         FailNode.CheckCompletion();
     }
 
-    void ReciveWin(GameObject gg)
+    void ReciveWin(GameObject caught)
     {
-        Destroy(gg);
+        Destroy(caught);
         WinNode.CheckCompletion();
     }
 	public void CreateLineBoom()
