@@ -18,7 +18,7 @@ public class HangupCourse : MonoBehaviour
     public Transform stepRoot;
     
     private int curStepIndex = -1;
-    private bool bPlayCouse = true; //下一局默认播放教程。
+    private bool bPlayCourse = true; //下一局默认播放教程。
 
     void Awake()
     {
@@ -27,7 +27,7 @@ public class HangupCourse : MonoBehaviour
         CloseAllStep();
         
         // Defaults to true when nothing is saved, so a new player sees the tutorial.
-        bPlayCouse = SaveHandler.GetSystemData(SAVE_HANGUP_PLAYCOURSE, bPlayCouse);
+        bPlayCourse = SaveHandler.GetSystemData(SAVE_HANGUP_PLAYCOURSE, bPlayCourse);
         
         MessageBroker.Default.Receive<ShowCourseStepMsg>().Subscribe(a =>
         {
@@ -49,24 +49,24 @@ public class HangupCourse : MonoBehaviour
     {
         // Out-of-range indices and a finished tutorial are ignored, so ShowNextStep past the end
         // does nothing.
-        if (nStepIndex > stepRoot.childCount - 1 || !bPlayCouse) return;
+        if (nStepIndex > stepRoot.childCount - 1 || !bPlayCourse) return;
         
         gameObject.SetActive(true);
         CloseAllStep();
         
         curStepIndex = nStepIndex;
 
-        var goTmp = stepRoot.GetChild(nStepIndex);
-        goTmp.gameObject.SetActive(true);
+        var step = stepRoot.GetChild(nStepIndex);
+        step.gameObject.SetActive(true);
         
-        goTmp.GetComponent<CanvasGroup>().DOFade(0, 0.2f).From();
+        step.GetComponent<CanvasGroup>().DOFade(0, 0.2f).From();
 
         // Reaching the last step marks the tutorial done and saves it, so it is never shown again
         // even if the player leaves early.
         if (nStepIndex == stepRoot.childCount-1)
         {
-            bPlayCouse = false;
-            SaveHandler.SetSystemData(SAVE_HANGUP_PLAYCOURSE, bPlayCouse, true);
+            bPlayCourse = false;
+            SaveHandler.SetSystemData(SAVE_HANGUP_PLAYCOURSE, bPlayCourse, true);
         }
     }
 
