@@ -28,9 +28,9 @@ public class HangupElement : MonoBehaviour
     {
         get
         {
-            var goL = GetComponent<ElementDressController>().listGoDress;
+            var dresses = GetComponent<ElementDressController>().listGoDress;
             // Falls back to the first dress when none is active, so the list must not be empty.
-            return goL.FirstOrDefault(a => a.activeSelf) ?? goL[0];
+            return dresses.FirstOrDefault(a => a.activeSelf) ?? dresses[0];
         }
         
     }
@@ -45,21 +45,21 @@ public class HangupElement : MonoBehaviour
             });
         }
 
-        gameObject.Children().ForEach(_ =>
+        gameObject.Children().ForEach(child =>
         {
             // Scale is captured once in Awake so repeated taps reset to the true size instead of a
             // mid-bounce size.
-            var oldScale = _.transform.localScale;
-            var col = _.GetComponent<BoxCollider2D>();
+            var oldScale = child.transform.localScale;
+            var col = child.GetComponent<BoxCollider2D>();
             if (col == null) return;
             col.OnPointerClickAsObservable().Subscribe(e =>
             {
                 
                 // One tween field serves all children, so tapping a second child completes the
                 // first child's bounce, which ends at that child's scale.
-                if(tw!=null) tw.Kill(true);
-                _.transform.localScale = oldScale;
-                tw = _.transform.DOPunchScale(new Vector3(0.1f,0.2f,0), 0.2f, 1).SetLoops(10, LoopType.Yoyo);
+                if(punchTween!=null) punchTween.Kill(true);
+                child.transform.localScale = oldScale;
+                punchTween = child.transform.DOPunchScale(new Vector3(0.1f,0.2f,0), 0.2f, 1).SetLoops(10, LoopType.Yoyo);
 
                 if (TapDialogTexts.Count > 0)
                 {
@@ -75,5 +75,5 @@ public class HangupElement : MonoBehaviour
         });
     }
 
-    private Tween tw;
+    private Tween punchTween;
 }
