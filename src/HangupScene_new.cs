@@ -97,20 +97,20 @@ public class HangupScene_new : MonoBehaviour
     {
         ElementRoot.gameObject.Children().ForEach(a =>
         {
-            var comp = a.GetComponent<HangupElement>();
-            if (comp != null)
+            var element = a.GetComponent<HangupElement>();
+            if (element != null)
             {
-                int nState = HangupManager_New.elementState[comp.levelIndex];
+                int nState = HangupManager_New.elementState[element.levelIndex];
                 a.SetActive(nState > 1);
                 // State 1 means unlocked but not yet revealed; above 1 means shown; those in state
                 // 1 stay hidden until the open panel reveals them.
-                if (nState == 1) queElementToOpen.Enqueue(comp);
+                if (nState == 1) queElementToOpen.Enqueue(element);
             }
             
-            var comp2 = a.GetComponent<ElementDressController>();
-            if (comp2 != null)
+            var dressController = a.GetComponent<ElementDressController>();
+            if (dressController != null)
             {
-                comp2.UpdateView();
+                dressController.UpdateView();
             }
         });
 
@@ -143,9 +143,9 @@ public class HangupScene_new : MonoBehaviour
                 goLastTrunk.transform.localPosition += new Vector3(0, TrunkInterval, 0);
             }
             
-            var Trunk = goLastTrunk.GetComponent<Trunk>();
-            Trunk.trunkData = HangupManager_New.trunkDatas[i];
-            Trunk.UpdateTrunk();
+            var trunk = goLastTrunk.GetComponent<Trunk>();
+            trunk.trunkData = HangupManager_New.trunkDatas[i];
+            trunk.UpdateTrunk();
         }
 
         TreeTop.localPosition = new Vector3(TreeTop.localPosition.x, goLastTrunk.transform.localPosition.y + TrunkTopInterval,
@@ -206,8 +206,8 @@ public class HangupScene_new : MonoBehaviour
 
     private void ShowTapDialog(HangupElement element)
     {
-        if(tw!=null) tw.Kill();
-        if(timerDispose!=null) timerDispose.Dispose();
+        if(dialogTween!=null) dialogTween.Kill();
+        if(closeTimer!=null) closeTimer.Dispose();
         // The previous character's animation resumes before the new one is paused, so only one is
         // ever frozen.
         if (animPre != null) animPre.speed = 1;
@@ -218,10 +218,10 @@ public class HangupScene_new : MonoBehaviour
         TapDialog.position = element.curDress.transform.position + new Vector3(0,0.5f,0);
         TapDialog.gameObject.SetActive(true);
         TapDialog.localScale = new Vector3(0,0,0);
-        tw = TapDialog.DOScale(1, 0.2f).SetEase(Ease.OutBack).OnComplete(() =>
+        dialogTween = TapDialog.DOScale(1, 0.2f).SetEase(Ease.OutBack).OnComplete(() =>
         {
             // The bubble closes 2 s after it has fully scaled in.
-            timerDispose = Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(_ =>
+            closeTimer = Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(_ =>
             {
                 if (animPre != null) animPre.speed = 1;
                 TapDialog.gameObject.SetActive(false);
@@ -234,9 +234,9 @@ public class HangupScene_new : MonoBehaviour
 
     }
 
-    private System.IDisposable timerDispose;
+    private System.IDisposable closeTimer;
     private Animator animPre;
-    private Tween tw;
+    private Tween dialogTween;
 }
 
 public class ScrollToObjectMsg
