@@ -44,25 +44,25 @@ public class ElementOpenPanel : MonoBehaviour
 
         btnOk.OnClickAsObservable().Subscribe(_ =>
         {
-            var goTmp = elementReadyToOpen.gameObject;
+            var goElement = elementReadyToOpen.gameObject;
 
             // Level index 6 is shown without scrolling, so the element is activated straight away.
             if (elementReadyToOpen.levelIndex != 6) //隔壁房间
             {
                 MessageBroker.Default.Publish(new ScrollToObjectMsg()
                 {
-                    goTarget = goTmp, //滚动到解锁后的element
+                    goTarget = goElement, //滚动到解锁后的element
                     onComplete = () =>
                     {
                         // The element is activated only after the scroll ends, so its enable-time
                         // scale-in plays on screen.
-                        goTmp.gameObject.SetActive(true);
+                        goElement.gameObject.SetActive(true);
                     }
                 });
             }
             else
             {
-                goTmp.gameObject.SetActive(true);
+                goElement.gameObject.SetActive(true);
             }
 
 
@@ -112,11 +112,11 @@ public class ElementOpenPanel : MonoBehaviour
 
             // Playing, rewinding to time 0, sampling and then disabling the state poses the box at
             // its closed first frame without letting the clip run.
-            var a = animOpen[animOpen.clip.name];
+            var openState = animOpen[animOpen.clip.name];
             animOpen.Play(animOpen.clip.name);
-            a.time = 0;
+            openState.time = 0;
             animOpen.Sample();
-            a.enabled = false;
+            openState.enabled = false;
 
             // From() pops the box in from scale 0 to its current scale.
             btnOpen.transform.DOScale(0, 0.2f).From().SetEase(Ease.OutBack);
