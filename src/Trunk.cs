@@ -46,21 +46,21 @@ public class Trunk : MonoBehaviour
         // follow the enum order.
         TrunkLeft.GetChild((int)trunkData.gifts[0].giftType).gameObject.SetActive(true);
         // State 1 marks this trunk's gift as new.
-        bool b = HangupManager_New.trunkDataState[trunkData.TreeLevel] == 1;
+        bool bNew = HangupManager_New.trunkDataState[trunkData.TreeLevel] == 1;
         switch (trunkData.gifts[0].giftType)
         {
             case GiftType.ExtraLevel:
-                NewFlag1.gameObject.SetActive(b);
-                btnExtraLevel.gameObject.SetActive(!b);
+                NewFlag1.gameObject.SetActive(bNew);
+                btnExtraLevel.gameObject.SetActive(!bNew);
                 // Each extra-level trunk has three levels; state 2 marks a level as passed.
                 ExtraPassed1.gameObject.SetActive(HangupManager_New.ExtraLevelDataState[trunkData.gifts[0].nExtraTrunkIndex][0] == 2);
                 ExtraPassed2.gameObject.SetActive(HangupManager_New.ExtraLevelDataState[trunkData.gifts[0].nExtraTrunkIndex][1] == 2);
                 ExtraPassed3.gameObject.SetActive(HangupManager_New.ExtraLevelDataState[trunkData.gifts[0].nExtraTrunkIndex][2] == 2);
                 break;
             case GiftType.Key:
-                NewFlag2.gameObject.SetActive(b);
+                NewFlag2.gameObject.SetActive(bNew);
                 // The key button shows only while the gift is new.
-                btnKey.gameObject.SetActive(b);
+                btnKey.gameObject.SetActive(bNew);
                 break;
             default:
                 break;
