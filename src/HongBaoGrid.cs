@@ -9,7 +9,7 @@ public class HongBaoGrid : MonoBehaviour
     public GameObject goPassed;
     public Text txtLevelIndex;
     public Button btnGo;
-    System.IDisposable goClick;
+    System.IDisposable clickSubscription;
 
     /// <summary>
     /// A passed level shows as passed whatever bUnlock says. nLevelIndex is zero-based and
@@ -21,8 +21,8 @@ public class HongBaoGrid : MonoBehaviour
         goUnLocked.SetActive(!bPassed && bUnlock);
         goPassed.SetActive(bPassed);
         txtLevelIndex.text = $"{nLevelIndex + 1}";
-        goClick?.Dispose();
-        goClick = btnGo.OnClickAsObservable().Subscribe(_ =>
+        clickSubscription?.Dispose();
+        clickSubscription = btnGo.OnClickAsObservable().Subscribe(_ =>
         {
             GameManager.EnterFestivalLevel(nLevelIndex);
         }).AddTo(this);
