@@ -5,7 +5,7 @@ using Unity.Linq;
 
 public class BubbleScript : MonoBehaviour
 {
-    private float rdmStep;
+    private float swayPhase;
 
     /// <summary>
     /// Randomizes position, rotation and scale, then fades out and destroys the bubble. Scale is
@@ -22,7 +22,7 @@ public class BubbleScript : MonoBehaviour
         transform.localEulerAngles = new Vector3(0, 0, Random.Range(0, 360));
         transform.localScale = new Vector3(scale, scale, scale);
         // Random phase so bubbles sway out of step with one another.
-        rdmStep = Random.Range(0f, Mathf.PI);
+        swayPhase = Random.Range(0f, Mathf.PI);
         GetComponent<Image>().DOFade(0, Random.Range(1f, 2f)).SetDelay(Random.Range(1.5f, 2.5f)).SetEase(Ease.Linear).OnComplete(()=> 
         {
             this.gameObject.Destroy();
@@ -35,7 +35,7 @@ public class BubbleScript : MonoBehaviour
     {
         var pos = transform.position;
         // Offsets are per frame, not scaled by deltaTime, so drift speed depends on frame rate.
-        pos.x += Mathf.Sin(Time.time + rdmStep) * Random.Range(0.004f,0.005f);
+        pos.x += Mathf.Sin(Time.time + swayPhase) * Random.Range(0.004f,0.005f);
         pos.y += Mathf.Abs(Mathf.Cos(Time.unscaledDeltaTime)) * Random.Range(0.008f, 0.01f);
         transform.position = pos;
     }
