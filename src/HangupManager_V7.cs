@@ -133,7 +133,7 @@ public static class HangupManager_New {
 
 			GameManager.OnLevelFirstClear.Subscribe(n => {
 				if(GameManager.CurrentExtraLevel != null) {
-					int _curState = ExtraLevelDataState[GameManager.CurrentExtraLevel[0]][GameManager.CurrentExtraLevel[1]];
+					int stateBefore = ExtraLevelDataState[GameManager.CurrentExtraLevel[0]][GameManager.CurrentExtraLevel[1]];
 					// Counts treasure only the first time this bonus stage is cleared.
 					if(ExtraLevelDataState[GameManager.CurrentExtraLevel[0]][GameManager.CurrentExtraLevel[1]] != 2) {
 						GameManager.TreasureCounter++;
@@ -145,7 +145,7 @@ public static class HangupManager_New {
 					if(GameManager.CurrentExtraLevel[1] + 1 < ExtraLevelDataState[0].Count && ExtraLevelDataState[GameManager.CurrentExtraLevel[0]][GameManager.CurrentExtraLevel[1] + 1] < 1) {
 						ExtraLevelDataState[GameManager.CurrentExtraLevel[0]][GameManager.CurrentExtraLevel[1] + 1] = 1;
 					}
-					else if(GameManager.CurrentExtraLevel[1] + 1 >= ExtraLevelDataState[0].Count && _curState == 1) {
+					else if(GameManager.CurrentExtraLevel[1] + 1 >= ExtraLevelDataState[0].Count && stateBefore == 1) {
 						GameAnalysis.SendEvent(string.Format("第{0}层特殊关卡通关", GameManager.CurrentExtraLevel[0] + 1));
 						GameManager.ShowGetKeyPanel(2);
 					}
@@ -221,12 +221,12 @@ public static class HangupManager_New {
 			if(item.LevelInfo != null) {
 				newElementDress.bElementUnlock = GameManager.CurrentLevelClearState[GameManager.GetLevelIndex(item.LevelInfo)] > 0;
 			}
-			foreach(var _item in item.dressDataSettings) {
-				DressData _dressData = new DressData();
-				_dressData.bUnlock = _item.bUnlock;
-				_dressData.bUsing = _item.bUsing;
+			foreach(var dressSetting in item.dressDataSettings) {
+				DressData dressData = new DressData();
+				dressData.bUnlock = dressSetting.bUnlock;
+				dressData.bUsing = dressSetting.bUsing;
 
-				newElementDress.listDressData.Add(_dressData);
+				newElementDress.listDressData.Add(dressData);
 			}
 			dictElementDressData.Add(newElementDress.elementName, newElementDress);
 		}
@@ -353,9 +353,9 @@ public static class HangupManager_New {
 		foreach(var item in dictElementDressData[ElementName].listDressData) {
 			item.bUsing = false;
 		}
-		var _dress = dictElementDressData[ElementName].listDressData[dressIndex];
-		_dress.bUsing = true;
-		_dress.bNew = false;
+		var dress = dictElementDressData[ElementName].listDressData[dressIndex];
+		dress.bUsing = true;
+		dress.bNew = false;
 
 		SaveHandler.SetSystemData(SAVE_HANGUP_DRESSDATA, dictElementDressData, true);
 
