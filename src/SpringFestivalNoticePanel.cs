@@ -33,11 +33,11 @@ public class SpringFestivalNoticePanel : MonoBehaviour
         // The countdown updates every frame, but only while the panel is active.
         Observable.EveryUpdate().Where(_ => gameObject.activeSelf).Subscribe(_ =>
         {
-            var s = FestivalManager.RemainSecondToOpenFestivalLevl;
+            var remaining = FestivalManager.RemainSecondToOpenFestivalLevl;
             // 3725 seconds shows as 01:02:05. Hours do not wrap at 24, so a 25-hour wait shows 25.
-            txtH.text =string.Format("{0:00}", Mathf.FloorToInt(s / 3600));
-            txtM.text = string.Format("{0:00}", Mathf.FloorToInt((s % 3600) / 60));
-            txtS.text = string.Format("{0:00}", Mathf.FloorToInt(s % 60));
+            txtH.text =string.Format("{0:00}", Mathf.FloorToInt(remaining / 3600));
+            txtM.text = string.Format("{0:00}", Mathf.FloorToInt((remaining % 3600) / 60));
+            txtS.text = string.Format("{0:00}", Mathf.FloorToInt(remaining % 60));
         }).AddTo(this);
 
         btnGo.OnClickAsObservable().Subscribe(_ =>
