@@ -94,8 +94,7 @@ public class DressGrid : MonoBehaviour
         goWatchVideoFlag.SetActive(IsElementUnlock && !dressDataSetting.bUnlock);
         goNewFlag.SetActive(false);
 
-        var sprite = dressDataSetting.sprite;
-        imgDressSprite.sprite = sprite;
+        imgDressSprite.sprite = dressDataSetting.sprite;
         imgDressSprite.color = goWatchVideoFlag.activeSelf || goLockFlag.activeSelf? clrLock: clrUnlock;
     }
 
