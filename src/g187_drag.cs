@@ -6,7 +6,7 @@ public class g187_drag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 {
     bool pointDown;
     bool pointExit;
-    bool shacking;
+    bool shaking;
 
     public Transform tr;
     public Vector2 AngleMinMax;
@@ -39,12 +39,12 @@ public class g187_drag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
     {
         if (pointDown && pointExit)
         {
-            // shacking keeps the start and stop tweens from restarting every frame.
-            if (!shacking)
+            // shaking keeps the start and stop tweens from restarting every frame.
+            if (!shaking)
             {
                 tr.GetComponent<DOTweenAnimation>()?.DOPlay();
                 tr.DOScale(new Vector2(0.9f, 1.1f), 0.3f);
-                shacking = true;
+                shaking = true;
             }
 
             var diff = tr.gameObject.transform.position - Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -58,11 +58,11 @@ public class g187_drag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
         }
         else
         {
-            if (shacking)
+            if (shaking)
             {
                 tr.GetComponent<DOTweenAnimation>()?.DOPause();
                 tr.DOScale(new Vector2(1, 1), 0.3f);
-                shacking = false;
+                shaking = false;
             }
         }
     }
