@@ -14,9 +14,9 @@ public class g8_angle : NodeCompleteAction
         Vector2 toward = target.transform.position - item.position;
         // Angle folded into 0..180; 0° (target to the right) maps to moveMinMax.y and 180° to
         // moveMinMax.x.
-        var a = Mathf.Abs(Mathf.Atan2(toward.y, toward.x) * Mathf.Rad2Deg);
-        Debug.Log(a / 180);
-        item.localPosition = new Vector2(moveMinMax.x + (1 - a / 180) * (moveMinMax.y - moveMinMax.x),
+        var angle = Mathf.Abs(Mathf.Atan2(toward.y, toward.x) * Mathf.Rad2Deg);
+        Debug.Log(angle / 180);
+        item.localPosition = new Vector2(moveMinMax.x + (1 - angle / 180) * (moveMinMax.y - moveMinMax.x),
             item.localPosition.y);
 
         FinishActing = true;
