@@ -12,11 +12,11 @@ public class g23_randomMove : MonoBehaviour
     {
         if (moveEnd && canMove)
         {
-            var pie = new Vector2(Random.Range(-width / 2, width / 2), Random.Range(-height/2, height / 2));
+            var targetPos = new Vector2(Random.Range(-width / 2, width / 2), Random.Range(-height/2, height / 2));
             // Duration is distance times speed, so speed is seconds per unit.
-            var t = Vector2.Distance(transform.localPosition, pie) * speed;
+            var duration = Vector2.Distance(transform.localPosition, targetPos) * speed;
             // OnKill fires on completion and on stopMove, and only then is the next target picked.
-            transform.DOLocalMove(pie, t, true).SetEase(Ease.Linear).OnKill(() =>
+            transform.DOLocalMove(targetPos, duration, true).SetEase(Ease.Linear).OnKill(() =>
             {
                 moveEnd = true;
             });
