@@ -24,12 +24,12 @@ public class g193_createFood : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        var layer = Random.Range((int)layerMinMax.x, (int)layerMinMax.y);
-        for (int i = 0; i < layer; i++)
+        var layerCount = Random.Range((int)layerMinMax.x, (int)layerMinMax.y);
+        for (int i = 0; i < layerCount; i++)
         {
-            var a = Random.Range(0, fallFoods.Length - 1);
-            Instantiate(getFoods[a], startHamburger).SetActive(true);
-            answer.Add(a);
+            var foodIndex = Random.Range(0, fallFoods.Length - 1);
+            Instantiate(getFoods[foodIndex], startHamburger).SetActive(true);
+            answer.Add(foodIndex);
         }
         var up = Instantiate(getFoods[fallFoods.Length - 1], startHamburger);
         answer.Add(fallFoods.Length - 1);
