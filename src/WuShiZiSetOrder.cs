@@ -16,8 +16,8 @@ public class WuShiZiSetOrder : MonoBehaviour
     public GameObject StartButton;
     int currentIndex = 0;
     public NodeController FailNC, WinNC;
-    Tweener dt;
-    int currenNum = 0;
+    Tweener countdown;
+    int inputIndex = 0;
     /// <summary>
     /// Builds a random sequence of POSCount poses and plays it. The player must then repeat it
     /// through WuShi before the bar empties.
@@ -38,7 +38,7 @@ public class WuShiZiSetOrder : MonoBehaviour
             PosCountList[POSCount-1] = 4;
         }
         currentIndex = 0;
-        currenNum = 0;
+        inputIndex = 0;
         doPos(PosCountList[currentIndex]);
     }
     public void doPos(int n)
@@ -67,8 +67,8 @@ public class WuShiZiSetOrder : MonoBehaviour
                 JDT.transform.parent.gameObject.SetActive(true);
                 // The bar empties linearly over leaveTime seconds, and reaching empty fails the
                 // round.
-                dt = JDT.GetComponent<Image>().DOFillAmount(0, leaveTime).SetEase(Ease.Linear);
-                dt.OnComplete(() => {
+                countdown = JDT.GetComponent<Image>().DOFillAmount(0, leaveTime).SetEase(Ease.Linear);
+                countdown.OnComplete(() => {
                     Debug.Log("时间到了");
                     FailNC.CheckCompletion();
                 });
@@ -80,23 +80,23 @@ public class WuShiZiSetOrder : MonoBehaviour
     {
 
         Debug.Log("动作"+n);
-        if(n == PosCountList[currenNum])
+        if(n == PosCountList[inputIndex])
         {
             HNormalPos.SetActive(false);
             HPOSList[n].SetActive(true);
             // The last correct pose stops the timer, wins at once and leaves that pose showing.
-            if (currenNum == PosCountList.Count-1)
+            if (inputIndex == PosCountList.Count-1)
             {
-                dt.Kill(false);
+                countdown.Kill(false);
                 WinNC.CheckCompletion();
                 return;
             }
-            // currenNum advances only after the 0.7 s display, so input during it is checked
+            // inputIndex advances only after the 0.7 s display, so input during it is checked
             // against the same pose.
             DOTween.Sequence().AppendInterval(0.7f).AppendCallback(() => {
                 HPOSList[n].SetActive(false);
                 HNormalPos.SetActive(true);
-                currenNum++;
+                inputIndex++;
             });
         }
         else
@@ -105,7 +105,7 @@ public class WuShiZiSetOrder : MonoBehaviour
             HPOSList[n].SetActive(true);
             // Passing false stops the timer without running its OnComplete, so failure is reported
             // here only once.
-            dt.Kill(false);
+            countdown.Kill(false);
             FailNC.CheckCompletion();
             return;
 
