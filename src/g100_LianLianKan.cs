@@ -9,9 +9,9 @@ public class g100_LianLianKan : MonoBehaviour
     /// Returns the number of seconds the caller should wait before finishing; a card already
     /// showing its back is ignored.
     /// </summary>
-    public static float onClick(g100_LLKAction tr)
+    public static float onClick(g100_LLKAction card)
     {
-        if (tr.CardBack.gameObject.activeSelf)
+        if (card.CardBack.gameObject.activeSelf)
         {
             return 0;
         }
@@ -19,16 +19,16 @@ public class g100_LianLianKan : MonoBehaviour
         if (nowSele)
         {
             // Tapping the selected card again deselects it.
-            if (nowSele == tr)
+            if (nowSele == card)
             {
-                tr.Select.gameObject.SetActive(false);
+                card.Select.gameObject.SetActive(false);
                 nowSele = null;
                 return 0;
             }
-            else if (nowSele.Value.Equals(tr.Value))
+            else if (nowSele.Value.Equals(card.Value))
             {
-                Debug.LogError(tr);
-                toCardBack(tr);
+                Debug.LogError(card);
+                toCardBack(card);
                 toCardBack(nowSele);
                 nowSele = null;
                 return 1f;
@@ -36,14 +36,14 @@ public class g100_LianLianKan : MonoBehaviour
             else
             {
                 InGameEventsHandler.OnShowLevelResult.OnNext(new InGameEventsHandler.LevelResult
-                { IsClear = false, ShowPosition = tr.transform.position });
+                { IsClear = false, ShowPosition = card.transform.position });
                 return 0;
             }
         }
         else
         {
-            tr.Select.gameObject.SetActive(true);
-            nowSele = tr;
+            card.Select.gameObject.SetActive(true);
+            nowSele = card;
             return 0;
         }
     }
@@ -53,36 +53,36 @@ public class g100_LianLianKan : MonoBehaviour
     /// widening the back. Both scales are set first so a flip always starts from a full face and a
     /// hidden back.
     /// </summary>
-    public static void toCardBack(g100_LLKAction tr)
+    public static void toCardBack(g100_LLKAction card)
     {
-        tr.CardFace.localScale = new Vector3(1, 1, 1);
-        tr.CardBack.localScale = new Vector3(0, 1, 1);
-        Sequence ss = DOTween.Sequence();
-        ss.Append(tr.CardFace.DOScale(new Vector3(0, 1, 1), 0.5f).SetEase(Ease.Linear));
-        ss.AppendCallback(() =>
+        card.CardFace.localScale = new Vector3(1, 1, 1);
+        card.CardBack.localScale = new Vector3(0, 1, 1);
+        Sequence seq = DOTween.Sequence();
+        seq.Append(card.CardFace.DOScale(new Vector3(0, 1, 1), 0.5f).SetEase(Ease.Linear));
+        seq.AppendCallback(() =>
         {
-            tr.Select.gameObject.SetActive(false);
-            tr.CardFace.gameObject.SetActive(false);
-            tr.CardBack.gameObject.SetActive(true);
+            card.Select.gameObject.SetActive(false);
+            card.CardFace.gameObject.SetActive(false);
+            card.CardBack.gameObject.SetActive(true);
         });
-        ss.Append(tr.CardBack.DOScale(new Vector3(1, 1, 1), 0.5f).SetEase(Ease.Linear));
+        seq.Append(card.CardBack.DOScale(new Vector3(1, 1, 1), 0.5f).SetEase(Ease.Linear));
     }
 
     /// <summary>
     /// Same flip in reverse, from back to face.
     /// </summary>
-    public static void toCardFace(g100_LLKAction tr)
+    public static void toCardFace(g100_LLKAction card)
     {
-        tr.CardFace.localScale = new Vector3(0, 1, 1);
-        tr.CardBack.localScale = new Vector3(1, 1, 1);
-        Sequence ss = DOTween.Sequence();
-        ss.Append(tr.CardBack.DOScale(new Vector3(0, 1, 1), 0.5f).SetEase(Ease.Linear));
-        ss.AppendCallback(() =>
+        card.CardFace.localScale = new Vector3(0, 1, 1);
+        card.CardBack.localScale = new Vector3(1, 1, 1);
+        Sequence seq = DOTween.Sequence();
+        seq.Append(card.CardBack.DOScale(new Vector3(0, 1, 1), 0.5f).SetEase(Ease.Linear));
+        seq.AppendCallback(() =>
         {
-            tr.Select.gameObject.SetActive(false);
-            tr.CardBack.gameObject.SetActive(false);
-            tr.CardFace.gameObject.SetActive(true);
+            card.Select.gameObject.SetActive(false);
+            card.CardBack.gameObject.SetActive(false);
+            card.CardFace.gameObject.SetActive(true);
         });
-        ss.Append(tr.CardFace.DOScale(new Vector3(1, 1, 1), 0.5f).SetEase(Ease.Linear));
+        seq.Append(card.CardFace.DOScale(new Vector3(1, 1, 1), 0.5f).SetEase(Ease.Linear));
     }
 }
