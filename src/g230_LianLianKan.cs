@@ -9,27 +9,27 @@ public class g230_LianLianKan : MonoBehaviour
     /// Returns seconds to wait: 0.3 to lower a card, 0.6 for lift plus smoke on a match, and 1.2
     /// for lift, a 0.6 hold, and drop on a mismatch.
     /// </summary>
-    public static float onClick(g230_LLKAction tr)
+    public static float onClick(g230_LLKAction card)
     {
         if (nowSele)
         {
-            if (nowSele == tr)
+            if (nowSele == card)
             {
-                tr.transform.DOLocalMoveY(-50, 0.3f).SetRelative(true).SetEase(Ease.InBack);
+                card.transform.DOLocalMoveY(-50, 0.3f).SetRelative(true).SetEase(Ease.InBack);
                 nowSele = null;
                 return 0.3f;
             }
-            else if (nowSele.Value.Equals(tr.Value))
+            else if (nowSele.Value.Equals(card.Value))
             {
-                tr.transform.DOLocalMoveY(50, 0.3f).SetRelative(true).SetEase(Ease.OutBack).OnKill(() =>
+                card.transform.DOLocalMoveY(50, 0.3f).SetRelative(true).SetEase(Ease.OutBack).OnKill(() =>
                 {
-                    tr.smoke.localScale = Vector3.zero;
+                    card.smoke.localScale = Vector3.zero;
                     nowSele.smoke.localScale = Vector3.zero;
-                    tr.smoke.gameObject.SetActive(true);
+                    card.smoke.gameObject.SetActive(true);
                     nowSele.smoke.gameObject.SetActive(true);
-                    tr.smoke.DOScale(Vector3.one, 0.3f).SetEase(Ease.Linear).OnKill(() =>
+                    card.smoke.DOScale(Vector3.one, 0.3f).SetEase(Ease.Linear).OnKill(() =>
                     {
-                        tr.gameObject.SetActive(false);
+                        card.gameObject.SetActive(false);
                     });
                     nowSele.smoke.DOScale(Vector3.one, 0.3f).SetEase(Ease.Linear).OnKill(() =>
                     {
@@ -43,19 +43,19 @@ public class g230_LianLianKan : MonoBehaviour
             }
             else
             {
-                Sequence ss = DOTween.Sequence();
-                ss.Append(tr.transform.DOLocalMoveY(50, 0.3f).SetRelative(true).SetEase(Ease.OutBack));
-                ss.AppendCallback(() =>
+                Sequence seq = DOTween.Sequence();
+                seq.Append(card.transform.DOLocalMoveY(50, 0.3f).SetRelative(true).SetEase(Ease.OutBack));
+                seq.AppendCallback(() =>
                 {
                     InGameEventsHandler.OnShowLevelResult.OnNext(new InGameEventsHandler.LevelResult
-                    { IsClear = false, ShowPosition = tr.transform.position });
+                    { IsClear = false, ShowPosition = card.transform.position });
                     InGameEventsHandler.OnShowLevelResult.OnNext(new InGameEventsHandler.LevelResult
                     { IsClear = false, ShowPosition = nowSele.transform.position });
                 });
-                ss.AppendInterval(0.6f);
-                ss.AppendCallback(() =>
+                seq.AppendInterval(0.6f);
+                seq.AppendCallback(() =>
                 {
-                    tr.transform.DOLocalMoveY(-50, 0.3f).SetRelative(true).SetEase(Ease.InBack);
+                    card.transform.DOLocalMoveY(-50, 0.3f).SetRelative(true).SetEase(Ease.InBack);
                     nowSele.transform.DOLocalMoveY(-50, 0.3f).SetRelative(true).SetEase(Ease.InBack);
                     // Cleared after the drop, because the earlier callbacks also reference
                     // nowSele.
@@ -66,8 +66,8 @@ public class g230_LianLianKan : MonoBehaviour
         }
         else
         {
-            tr.transform.DOLocalMoveY(50, 0.3f).SetRelative(true).SetEase(Ease.OutBack);
-            nowSele = tr;
+            card.transform.DOLocalMoveY(50, 0.3f).SetRelative(true).SetEase(Ease.OutBack);
+            nowSele = card;
             return 0;
         }
     }
