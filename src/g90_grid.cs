@@ -26,51 +26,51 @@ public class g90_grid : MonoBehaviour, INodeCompletionCheck
         return true;
     }
 
-    public void Adsorbent(g90_Item tr)
+    public void Adsorbent(g90_Item item)
     {
 
         // The item's old cells are freed first, so it can be put back where it was.
         for (int i = 0; i < posItem.Length; i++)
         {
-            if (posItem[i].Equals(tr.name))
+            if (posItem[i].Equals(item.name))
             {
                 posItem[i] = "";
             }
         }
 
-        var toward = new List<float>();
+        var distances = new List<float>();
         for (int i = 0; i < Pos.Length; i++)
         {
-            toward.Add(Vector2.Distance(tr.transform.position, Pos[i].position));
+            distances.Add(Vector2.Distance(item.transform.position, Pos[i].position));
         }
 
-        if (toward.Min() < distance)
+        if (distances.Min() < distance)
         {
-            var canPos = true;
-            var index = toward.IndexOf(toward.Min());
-            for (int i = 0; i < tr.placeholders.Length; i++)
+            var canPlace = true;
+            var index = distances.IndexOf(distances.Min());
+            for (int i = 0; i < item.placeholders.Length; i++)
             {
                 // placeholders are offsets from the nearest cell; each one must fall inside the
                 // grid and land on an empty cell.
-                if ((index + tr.placeholders[i] >= Pos.Length)||(!posItem[index + tr.placeholders[i]].Equals("")))
+                if ((index + item.placeholders[i] >= Pos.Length)||(!posItem[index + item.placeholders[i]].Equals("")))
                 {
-                    canPos = false;
+                    canPlace = false;
                 }
                 // Stops a shape from running past the end of a row: column 6 plus an offset column
                 // of 2 is 6+1+2 = 9 > 8.
-                if (index % 8 + 1 + tr.placeholders[i] % 8 > 8)
+                if (index % 8 + 1 + item.placeholders[i] % 8 > 8)
                 {
-                    canPos = false;
+                    canPlace = false;
                 }
             }
 
             // When the drop is refused the item keeps its position, but its old cells stay freed.
-            if (canPos)
+            if (canPlace)
             {
-                tr.transform.position = Pos[index].position;
-                for (int i = 0; i < tr.placeholders.Length; i++)
+                item.transform.position = Pos[index].position;
+                for (int i = 0; i < item.placeholders.Length; i++)
                 {
-                    posItem[index + tr.placeholders[i]] = tr.name;
+                    posItem[index + item.placeholders[i]] = item.name;
                 }
             }
         }
