@@ -57,22 +57,22 @@ public class Lv6Card : MonoBehaviour
         Image img = transCard.GetComponent<Image>();
         img.raycastTarget = false;
 
-        Transform trans1 = transCard.GetChild(1).gameObject.activeSelf ? transCard.GetChild(1) : transCard.GetChild(0);
-        Transform trans2 = transCard.GetChild(1).gameObject.activeSelf ? transCard.GetChild(0) : transCard.GetChild(1);
-        trans2.gameObject.SetActive(true);
+        Transform transShown = transCard.GetChild(1).gameObject.activeSelf ? transCard.GetChild(1) : transCard.GetChild(0);
+        Transform transHidden = transCard.GetChild(1).gameObject.activeSelf ? transCard.GetChild(0) : transCard.GetChild(1);
+        transHidden.gameObject.SetActive(true);
 
         // Each half-turn is 0.25s relative to the current angle, 90 then -90, so a flip takes 0.5s
         // and ends where it started.
-        trans1.DOLocalRotate(new Vector3(0, 90, 0), 0.25f).SetRelative().SetEase(Ease.Linear)
+        transShown.DOLocalRotate(new Vector3(0, 90, 0), 0.25f).SetRelative().SetEase(Ease.Linear)
             .onComplete += () =>
         {
-            trans1.gameObject.SetActive(false);
-            trans2.DOLocalRotate(new Vector3(0, -90, 0), 0.25f).SetRelative().SetEase(Ease.Linear)
+            transShown.gameObject.SetActive(false);
+            transHidden.DOLocalRotate(new Vector3(0, -90, 0), 0.25f).SetRelative().SetEase(Ease.Linear)
                 .onComplete += () =>
             {
                 // Child 0 shown means the card is face up again, so it stays unclickable until
                 // turned back.
-                img.raycastTarget = trans2 == transCard.GetChild(0) ? false : true;
+                img.raycastTarget = transHidden == transCard.GetChild(0) ? false : true;
                 
                 transStopTouch.gameObject.SetActive(false);
 
