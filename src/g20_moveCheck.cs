@@ -20,36 +20,36 @@ public class g20_moveCheck : MonoBehaviour, INodeCompletionCheck
             }
         }
 
-        Transform me = null;
+        Transform nextCell = null;
         switch (direction)
         {
-            case Direction.left: me = moveControl.moveRoute[index].Left; break;
-            case Direction.right: me = moveControl.moveRoute[index].Right; break;
-            case Direction.up: me = moveControl.moveRoute[index].Up; break;
-            case Direction.down: me = moveControl.moveRoute[index].Down; break;
+            case Direction.left: nextCell = moveControl.moveRoute[index].Left; break;
+            case Direction.right: nextCell = moveControl.moveRoute[index].Right; break;
+            case Direction.up: nextCell = moveControl.moveRoute[index].Up; break;
+            case Direction.down: nextCell = moveControl.moveRoute[index].Down; break;
         }
         var win = false;
-        if (me != null)
+        if (nextCell != null)
         {
             var reset = false;
             // A cell holding a child named "I" is a target. Only moving from "1" into "2" wins,
             // and any other target shows a failure and sends Item back to route 0.
-            if (me.Find("I"))
+            if (nextCell.Find("I"))
             {
-                if (me.name.Equals("2") && moveControl.Item.parent.name.Equals("1"))
+                if (nextCell.name.Equals("2") && moveControl.Item.parent.name.Equals("1"))
                 {
                     win = true;
                 }
                 else
                 {
                     InGameEventsHandler.OnShowLevelResult.OnNext(new InGameEventsHandler.LevelResult
-                    { IsClear = false, ShowPosition = me.position });
+                    { IsClear = false, ShowPosition = nextCell.position });
                     reset = true;
                 }
             }
             // Item moves even when it fails; the reset happens only after the move tween is
             // killed.
-            moveControl.Item.SetParent(me);
+            moveControl.Item.SetParent(nextCell);
             moveControl.Item.DOLocalMove(Vector3.zero, 0.5f).OnKill(() =>
             {
                 if (reset)
