@@ -8,38 +8,38 @@ public class PressAndHoldImage : MonoBehaviour
 {
     Image image;
     public float holdTime;
-    float tempTime;
+    float timeLeft;
     bool isPress;
     public NodeController nc;
     public Vector2 downPos;
     private void Start()
     {
         image = GetComponent<Image>();
-        tempTime = holdTime;
+        timeLeft = holdTime;
         image.OnPointerDownAsObservable().Subscribe(a => {
             downPos = a.position;
             isPress = true;
         }).AddTo(this);
         image.OnPointerExitAsObservable().Subscribe(_ => {
             isPress = false;
-            tempTime = holdTime;
+            timeLeft = holdTime;
         }).AddTo(this);
         image.OnPointerUpAsObservable().Subscribe(_ => {
-            tempTime = holdTime;
+            timeLeft = holdTime;
             isPress = false;
         }).AddTo(this);
         image.OnDragAsObservable().Subscribe(a => {
             if ((downPos - a.position).magnitude < 30f)
                 return;
-            tempTime = holdTime;
+            timeLeft = holdTime;
             isPress = false;
         }).AddTo(this);
         Observable.EveryUpdate().Where(_ => isPress == true).Subscribe(__ => {
-            tempTime -= Time.deltaTime;
-            if(tempTime <= 0)
+            timeLeft -= Time.deltaTime;
+            if(timeLeft <= 0)
             {
                 isPress = false;
-                tempTime = holdTime;
+                timeLeft = holdTime;
                 nc?.CheckCompletion();
             }
         }).AddTo(this);
