@@ -8,10 +8,10 @@ public class g208_fly : MonoBehaviour
     public Vector2 MinMaxY;
     void Start()
     {
-        InvokeRepeating(nameof(creat), 0, time);
+        InvokeRepeating(nameof(Create), 0, time);
     }
 
-    private void creat()
+    private void Create()
     {
         Transform fly = null;
         // Child 0 of the pool is the template and is never taken. Spare objects from index 1 are
@@ -31,6 +31,6 @@ public class g208_fly : MonoBehaviour
 
     public void Stop()
     {
-        CancelInvoke(nameof(creat));
+        CancelInvoke(nameof(Create));
     }
 }
