@@ -53,11 +53,11 @@ public class UIDragTriggerLocal : MonoBehaviour,
             return;
 
         Vector3 vecPos;
-        Vector2 v;
+        Vector2 localPoint;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(
             transform.parent.GetComponent<RectTransform>(),
-            eventData.position, Camera.main, out v);
-        vecPos = new Vector3(v.x, v.y, 0) + vecOffset;
+            eventData.position, Camera.main, out localPoint);
+        vecPos = new Vector3(localPoint.x, localPoint.y, 0) + vecOffset;
 
         // Limits here are in raw local units, unlike the scaled world-space version, so left = 50
         // means 50 units in the parent's space.
