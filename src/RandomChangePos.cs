@@ -22,8 +22,8 @@ public class RandomChangePos : MonoBehaviour
         var transNews = new List<Transform>();
         // Inserting each item at a random index from 0 to Count gives a random order; with one
         // item the position stays the same.
-        foreach (var n in transTargets)
-            transNews.Insert(Random.Range(0, transNews.Count + 1), n);
+        foreach (var trans in transTargets)
+            transNews.Insert(Random.Range(0, transNews.Count + 1), trans);
 
         //赋予位置
         for (int i = 0; i < transNews.Count; i++)
