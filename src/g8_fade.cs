@@ -21,7 +21,7 @@ public class g8_fade : NodeCompleteAction
             }
         }
         // An empty trs gives 0/0, which is NaN.
-        img.color = new Color(1, 1, 1, (float)count / (float)trs.Length);
+        img.color = new Color(1, 1, 1, (float)count / trs.Length);
         
         FinishActing = true;
     }
