@@ -50,9 +50,9 @@ public class ActivationAction : NodeCompleteAction
                         case FadeType.Image:
                             // The alpha is set to 0 before activation so the object never shows
                             // for a frame at full opacity before the fade starts.
-                            Color white = go.GetComponent<Image>().color;
-                            white.a = 0;
-                            go.GetComponent<Image>().color = white;
+                            Color imageColor = go.GetComponent<Image>().color;
+                            imageColor.a = 0;
+                            go.GetComponent<Image>().color = imageColor;
                             go.SetActive(true);
                             go.GetComponent<Image>().DOFade(1, FadeTime).SetEase(fadeEase);
                             break;
@@ -62,9 +62,9 @@ public class ActivationAction : NodeCompleteAction
                             go.GetComponent<CanvasGroup>().DOFade(1, FadeTime).SetEase(fadeEase);
                             break;
                         case FadeType.Sprite:
-                            Color white1 = go.GetComponent<SpriteRenderer>().color;
-                            white1.a = 0;
-                            go.GetComponent<SpriteRenderer>().color = white1;
+                            Color spriteColor = go.GetComponent<SpriteRenderer>().color;
+                            spriteColor.a = 0;
+                            go.GetComponent<SpriteRenderer>().color = spriteColor;
                             go.SetActive(true);
                             go.GetComponent<SpriteRenderer>().DOFade(1, FadeTime).SetEase(fadeEase);
                             break;
@@ -73,12 +73,12 @@ public class ActivationAction : NodeCompleteAction
                             // finds renderers under children that were inactive only because this
                             // parent was.
                             go.SetActive(true);
-                            var renders = go.GetComponentsInChildren<SpriteRenderer>();
-                            foreach (var render in renders)
+                            var renderers = go.GetComponentsInChildren<SpriteRenderer>();
+                            foreach (var render in renderers)
                             {
-                                Color white2 = render.color;
-                                white2.a = 0;
-                                render.color = white2;
+                                Color rendererColor = render.color;
+                                rendererColor.a = 0;
+                                render.color = rendererColor;
                                 render.DOFade(1, FadeTime).SetEase(fadeEase);
                             }
                             break;
