@@ -6,24 +6,24 @@ public class randomExchangePos : NodeCompleteAction
     public List<Transform> transformList = new List<Transform>();
     public override void OnComplete()
     {
-        var car = new List<Vector3>();
+        var positions = new List<Vector3>();
         foreach (var item in transformList)
         {
-            car.Add(item.position);
+            positions.Add(item.position);
         }
 
-        var newCar = new List<Vector3>();
+        var shuffledPositions = new List<Vector3>();
         // Random inserts build a shuffled copy of the positions.
-        foreach (var outSCore in car)
+        foreach (var position in positions)
         {
-            newCar.Insert(Random.Range(0, newCar.Count + 1), outSCore);
+            shuffledPositions.Insert(Random.Range(0, shuffledPositions.Count + 1), position);
         }
 
-        for (int i = 0; i < newCar.Count; i++)
+        for (int i = 0; i < shuffledPositions.Count; i++)
         {
             // Every transform receives one of the positions it started with, and no position is
             // used twice.
-            transformList[i].position = newCar[i];
+            transformList[i].position = shuffledPositions[i];
         }
 
         FinishActing = true;
