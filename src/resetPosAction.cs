@@ -3,12 +3,12 @@ using UnityEngine;
 public class resetPosAction : NodeCompleteAction
 {
     public Transform[] trs;
-    private Vector3[] poss;
+    private Vector3[] startPositions;
     public override void OnComplete()
     {
         for (int i = 0; i < trs.Length; i++)
         {
-            trs[i].position = poss[i];
+            trs[i].position = startPositions[i];
         }
 
         FinishActing = true;
@@ -16,14 +16,14 @@ public class resetPosAction : NodeCompleteAction
 
     /// <summary>
     /// Positions are stored on Start, and OnComplete puts them back. OnComplete before Start would
-    /// find poss null.
+    /// find startPositions null.
     /// </summary>
     private void Start()
     {
-        poss = new Vector3[trs.Length];
+        startPositions = new Vector3[trs.Length];
         for (int i = 0; i < trs.Length; i++)
         {
-            poss[i] = trs[i].position;
+            startPositions[i] = trs[i].position;
         }
     }
 }
