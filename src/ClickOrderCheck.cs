@@ -13,7 +13,7 @@ public class ClickOrderCheck : MonoBehaviour, INodeCompletionCheck
     /// </summary>
     public List<string> CurrentOrder => currentOrder.ToList();
     private List<string> currentOrder = new List<string>();
-    private List<GameObject> currentIndexs = new List<GameObject>();
+    private List<GameObject> indexMarkers = new List<GameObject>();
 
     [Header("根据名字判断，勿重名")]
     public List<GameObject> CorrectOrder;
@@ -54,17 +54,17 @@ public class ClickOrderCheck : MonoBehaviour, INodeCompletionCheck
         return currentOrder.SequenceEqual(CorrectOrder.Select(n => n.name));
     }
 
-    public void AddIndexImage( GameObject goOrder)
+    public void AddIndexImage( GameObject clickedGo)
     {
         var go = new GameObject("index", typeof(RectTransform), typeof(Image));
-        go.transform.SetParent(goOrder.transform);
+        go.transform.SetParent(clickedGo.transform);
         // The marker starts at zero scale and is placed at the clicked object's bottom-right
         // corner before it pops in.
         go.transform.localScale = Vector3.zero;
-        go.transform.position = goOrder.transform.position;
-        var goRec = goOrder.GetComponent<RectTransform>();
-        go.transform.localPosition = new Vector3(go.transform.localPosition.x + goRec.rect.xMax,
-            go.transform.localPosition.y + goRec.rect.yMin, go.transform.localPosition.z);
+        go.transform.position = clickedGo.transform.position;
+        var clickedRect = clickedGo.GetComponent<RectTransform>();
+        go.transform.localPosition = new Vector3(go.transform.localPosition.x + clickedRect.rect.xMax,
+            go.transform.localPosition.y + clickedRect.rect.yMin, go.transform.localPosition.z);
         // Picks the sprite by click number, e.g. the third click uses indexImage[2]; fewer sprites
         // than clicks throws.
         go.GetComponent<Image>().sprite = indexImage[currentOrder.Count - 1];
@@ -82,18 +82,18 @@ public class ClickOrderCheck : MonoBehaviour, INodeCompletionCheck
                         IsClear = false,
                         ShowPosition = transform.position
                     });
-                    foreach (var index in currentIndexs)
+                    foreach (var marker in indexMarkers)
                     {
-                        Destroy(index);
+                        Destroy(marker);
                     }
-                    currentIndexs.Clear();
+                    indexMarkers.Clear();
                     CheckWhenFalse?.CheckCompletion();
                     Clear();
                 }
 
             }
         };
-        currentIndexs.Add(go);
+        indexMarkers.Add(go);
     }
 
 }
