@@ -15,7 +15,7 @@ public class MultiTouchCheck : MonoBehaviour
     {
         for (int i = 0; i < Buttons.Length; i++)
         {
-            var curCount = i;
+            var buttonIndex = i;
             Buttons[i].onClick.AddListener(async () =>
             {
                 // Each press waits 50 ms so that presses from other buttons can add up before the
@@ -36,7 +36,7 @@ public class MultiTouchCheck : MonoBehaviour
                     InGameEventsHandler.OnShowLevelResult.OnNext(new InGameEventsHandler.LevelResult()
                     {
                         IsClear = false,
-                        ShowPosition = Buttons[curCount].transform.position
+                        ShowPosition = Buttons[buttonIndex].transform.position
                     });
                     Failed.CheckCompletion();
                 }
