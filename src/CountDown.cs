@@ -19,10 +19,10 @@ public class CountDown : MonoBehaviour
     /// </summary>
     void timer()
     {
-        int s = int.Parse(text.text);
-        s--;
-        text.text = s.ToString();
-        if (s <=0)
+        int secondsLeft = int.Parse(text.text);
+        secondsLeft--;
+        text.text = secondsLeft.ToString();
+        if (secondsLeft <=0)
         {
             NC?.CheckCompletion();
             CancelInvoke("timer");
