@@ -16,10 +16,10 @@ public class SetFanXiangAction : NodeCompleteAction
 	/// </summary>
 	public override void OnComplete()
     {
-        foreach(var v in ObjPairList)
+        foreach(var pair in ObjPairList)
         {
-            v.Liang.SetActive(!v.Liang.activeSelf);
-            v.An.SetActive(!v.An.activeSelf);
+            pair.Liang.SetActive(!pair.Liang.activeSelf);
+            pair.An.SetActive(!pair.An.activeSelf);
         }
         FinishActing = true;
 	}
