@@ -7,18 +7,18 @@ using UniRx.Triggers;
 
 public class ClickPositionToRect : MonoBehaviour
 {
-    Vector2 pos;
+    Vector2 localPoint;
     RectTransform rect;
-    Camera c;
+    Camera uiCamera;
     private void Start()
     {
-        c = transform.Find("UI Camera").GetComponent<Camera>();
+        uiCamera = transform.Find("UI Camera").GetComponent<Camera>();
         rect = GetComponent<RectTransform>();
         Observable.EveryUpdate().Where(_ => Input.GetMouseButtonDown(0)).Subscribe(_ =>
         {
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, (Vector2)Input.mousePosition, c,out pos);
-            Debug.Log(pos);
-            rect.anchoredPosition = pos ;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, (Vector2)Input.mousePosition, uiCamera,out localPoint);
+            Debug.Log(localPoint);
+            rect.anchoredPosition = localPoint ;
         }).AddTo(this);
     }
 }
