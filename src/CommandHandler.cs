@@ -43,9 +43,9 @@ public static class CommandHandler
     /// <summary>
     /// Creating a queue twice is a no-op, so callers may call this before every use.
     /// </summary>
-    private static void CreateQueue(int i)
+    private static void CreateQueue(int queueLine)
     {
-        if (ActionQueueDic.ContainsKey(i))
+        if (ActionQueueDic.ContainsKey(queueLine))
             return;
 
         var ActionQueue = new ReactiveCollection<IObservable<Unit>>();
@@ -68,7 +68,7 @@ public static class CommandHandler
             .Subscribe(_ => ActionQueue[0].Subscribe().AddTo(cd));
 
 
-        ActionQueueDic.Add(i,
+        ActionQueueDic.Add(queueLine,
             new CommandQueueProperty
             {
                 ActionQueue = ActionQueue,
@@ -88,15 +88,15 @@ public static class CommandHandler
     }
 
     /// <summary>
-    /// Takes at most i of the newest titles, joined newest first.
+    /// Takes at most count of the newest titles, joined newest first.
     /// </summary>
-    private static string GetRecentCommandMessage(int i)
+    private static string GetRecentCommandMessage(int count)
     {
-        if (i > CommandStack.Count)
-            i = CommandStack.Count;
+        if (count > CommandStack.Count)
+            count = CommandStack.Count;
 
         // ReSharper disable once AssignNullToNotNullAttribute
-        return string.Join(" <- ", CommandStack.Take(i));
+        return string.Join(" <- ", CommandStack.Take(count));
     }
 
     /// <summary>
