@@ -7,9 +7,6 @@ public class StopDragAction : NodeCompleteAction
 
     public override void OnComplete()
     {
-        // vecOld is read but never used here.
-        Vector3 vecOld = transTarget.position;
-
         var bc = transTarget.GetComponent<BoxCollider2D>();
         var udt = transTarget.GetComponent<UIDragTrigger>();
         var udtl = transTarget.GetComponent<UIDragTriggerLocal>();
