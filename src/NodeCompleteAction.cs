@@ -42,6 +42,6 @@ public abstract class NodeCompleteAction : MonoBehaviour
     {
         // TakeUntilDestroy ends the stream if this component is destroyed while it is still
         // waiting on FinishActing.
-        return Observable.FromCoroutine<Unit>((a) => StartAction(a)).TakeUntilDestroy(this);
+        return Observable.FromCoroutine<Unit>((observer) => StartAction(observer)).TakeUntilDestroy(this);
     }
 }

@@ -73,9 +73,9 @@ public class NodeController : MonoBehaviour, IPointerClickHandler, IPointerDownH
         }
 
         // Skip(1) drops the initial value, so only real start and stop transitions are logged.
-        this.ObserveEveryValueChanged(a => a.IsActing).Skip(1).Subscribe(a =>
+        this.ObserveEveryValueChanged(a => a.IsActing).Skip(1).Subscribe(isActing =>
         {
-            if (a)
+            if (isActing)
             {
                 print(name + "节点开始运行");
             }
