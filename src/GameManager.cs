@@ -204,7 +204,7 @@ public static class GameManager
             TryGetTime();
         });
 
-        SceneManager.activeSceneChanged += (temp,activeScene) =>
+        SceneManager.activeSceneChanged += (previousScene,activeScene) =>
         {
             if (activeScene.buildIndex == (int)SceneBuildOrder.Loading)
                 onEnterLoadingScene.OnNext(new Unit());
@@ -490,16 +490,16 @@ public static class GameManager
     public static float EnterTime = 0;
     public static string GetEnterTimeString()
     {
-        float f = Time.realtimeSinceStartup - EnterTime;
-        if(f < 10f)
+        float elapsed = Time.realtimeSinceStartup - EnterTime;
+        if(elapsed < 10f)
             return "0-10";
-        if(f < 30f)
+        if(elapsed < 30f)
             return "10-30";
-        if(f < 60f)
+        if(elapsed < 60f)
             return "30-60";
-        if(f < 120f)
+        if(elapsed < 120f)
             return "60-120";
-        if(f < 300f)
+        if(elapsed < 300f)
             return "120-300";
         return "300+";
     }
@@ -692,9 +692,9 @@ public static class GameManager
                     ChangeKeyCount("daily_sign_up", signupKeyCount[SignupCount]);
                     
                     SignupCount++;
-                    System.DateTime dt2 = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                    dt2 = dt2.AddSeconds(CurrentTimeStamp);
-                    SignupDate = dt2.ToLocalTime();
+                    System.DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+                    dt = dt.AddSeconds(CurrentTimeStamp);
+                    SignupDate = dt.ToLocalTime();
                     onSignup.OnNext(SignupCount);
                 });
                 VellenixAdSdkController.ShowRewardAd(VellenixAdSdkController.AdEvent.signup);
@@ -824,7 +824,7 @@ public static class GameManager
         }
         else
         {   
-            MainSceneController.Instance.FadeOut(0.2f, () => MyEnterExtraLevel(nExtraTrunkIndex, nExtraLevelIndex));
+            MainSceneController.Instance.FadeOut(0.2f, () => EnterExtraLevelScene(nExtraTrunkIndex, nExtraLevelIndex));
         }
     }
     public static void EnterFestivalLevel(int nLevelIndex)
@@ -959,7 +959,7 @@ public static class GameManager
         VellenixAdSdkController.ShowBanner(VellenixAdSdkController.AdEvent.main);
         SceneManager.LoadScene((int)SceneBuildOrder.Loading);
     }
-    static void MyEnterExtraLevel(int nExtraTrunkIndex, int nExtraLevelIndex)
+    static void EnterExtraLevelScene(int nExtraTrunkIndex, int nExtraLevelIndex)
     {
         GameAnalysis.SendEvent("进入公园隐藏关卡", new KeyValuePair<string, string>("关卡", string.Format("{0:00}-{1:00}", nExtraTrunkIndex, nExtraLevelIndex)));
 
