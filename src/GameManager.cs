@@ -137,7 +137,7 @@ public static class GameManager
                 return 0;
             // Counts entries with state 2 or higher, i.e. cleared levels; 0 (locked) and 1
             // (unlocked) are excluded. For [2,2,1,0] this returns 2.
-            return levelData.Where(n => n > 1).Count();
+            return levelData.Where(n => n > (int)ModeStatus.InProcess).Count();
         }
     }
 
@@ -220,7 +220,7 @@ public static class GameManager
         {
             // A state of 0 means locked, so it shows notice message 0. Unlocked special levels go
             // through the ad gate in EnterSpLevel(int).
-            if (levelData[level] > 0)
+            if (levelData[level] > (int)ModeStatus.Locked)
             {
                 if (IsSPLevel(level))
                 {
@@ -268,15 +268,15 @@ public static class GameManager
 
                 // Unlocks the next level only if it exists and is still Locked (0). An already
                 // unlocked or cleared state is never lowered.
-                if (levelData.Count > (currentLevel + 1) && levelData[currentLevel + 1] == 0)
+                if (levelData.Count > (currentLevel + 1) && levelData[currentLevel + 1] == (int)ModeStatus.Locked)
                 {
-                    levelData[currentLevel + 1] = 1;
+                    levelData[currentLevel + 1] = (int)ModeStatus.InProcess;
                 }
                 // When the next level is special, the level after it is unlocked too, so a player
                 // can bypass the special level without the ad.
-                if (IsSPLevel(currentLevel + 1) && levelData.Count > (currentLevel + 2) && levelData[currentLevel + 2] == 0)
+                if (IsSPLevel(currentLevel + 1) && levelData.Count > (currentLevel + 2) && levelData[currentLevel + 2] == (int)ModeStatus.Locked)
                 {
-                    levelData[currentLevel + 2] = 1;
+                    levelData[currentLevel + 2] = (int)ModeStatus.InProcess;
                 }
                 // The state is captured before it is overwritten with 2, so the first-clear check
                 // below still sees the old value.
@@ -361,13 +361,13 @@ public static class GameManager
                 {
                     // Same unlock rule as on a level clear, but the skipped level itself is not
                     // marked cleared and TreasureCounter is unchanged.
-                    if (levelData.Count > (currentLevel + 1) && levelData[currentLevel + 1] == 0)
+                    if (levelData.Count > (currentLevel + 1) && levelData[currentLevel + 1] == (int)ModeStatus.Locked)
                     {
-                        levelData[currentLevel + 1] = 1;
+                        levelData[currentLevel + 1] = (int)ModeStatus.InProcess;
                     }
-                    if (IsSPLevel(currentLevel + 1) && levelData.Count > (currentLevel + 2) && levelData[currentLevel + 2] == 0)
+                    if (IsSPLevel(currentLevel + 1) && levelData.Count > (currentLevel + 2) && levelData[currentLevel + 2] == (int)ModeStatus.Locked)
                     {
-                        levelData[currentLevel + 2] = 1;
+                        levelData[currentLevel + 2] = (int)ModeStatus.InProcess;
                     }
                     SaveHandler.SetSystemData(LEVEL_DATA_TITLE, levelData);
                     // Reuses the next-level handler, so special-level gating and the fullscreen-ad
@@ -585,7 +585,7 @@ public static class GameManager
         PendingAssets = setting.InGameUiReferences.Union(setting.HangupUiReferences).ToList();
         for (int i = 0; i < levelData.Count; i++)
         {
-            if (levelData[i] == 1)
+            if (levelData[i] == (int)ModeStatus.InProcess)
             {
                 PendingAssets = PendingAssets.Union(setting.LevelInfos[i].AdditionUiAssetsReferences).Union(setting.LevelInfos[i].GameAssetsRefernces).ToList();
             }
@@ -891,7 +891,7 @@ public static class GameManager
         PendingAssets = setting.InGameUiReferences.Union(setting.HangupUiReferences).ToList();
         for (int i = 0; i < levelData.Count; i++)
         {
-            if (levelData[i] == 1)
+            if (levelData[i] == (int)ModeStatus.InProcess)
             {
                 PendingAssets = PendingAssets.Union(setting.LevelInfos[i].AdditionUiAssetsReferences).Union(setting.LevelInfos[i].GameAssetsRefernces).ToList();
             }

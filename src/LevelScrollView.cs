@@ -25,7 +25,7 @@ public class LevelScrollView : FancyScrollView<LevelCellGroup, LevelContext>
         for (int i = 0; i < states.Count; i++)
         {
             if (i % 10 == 0) rows.Add(new LevelCellGroup { Cells = new List<LevelCell>() });
-            rows[rows.Count - 1].Cells.Add(new LevelCell { Level = i + 1, IsUnlock = states[i] > 0, IsClear = states[i] > 1, HasElement = GameManager.GetLevelInfo(i).HasElement });
+            rows[rows.Count - 1].Cells.Add(new LevelCell { Level = i + 1, IsUnlock = states[i] > (int)ModeStatus.Locked, IsClear = states[i] > (int)ModeStatus.InProcess, HasElement = GameManager.GetLevelInfo(i).HasElement });
         }
         UpdateData(rows);
         SelectCell(Mathf.Max(GameManager.CurrentLevel, 0) / 10);
