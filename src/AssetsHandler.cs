@@ -54,12 +54,12 @@ public static class AssetsHandler
                                       GameManager.PreloadingGameAssets.Count;
 
             //釋放reletive 的 asset
-            foreach (var c in PendingDic.Where(n => !AssetDic.ContainsKey(n.Key)))
+            foreach (var pending in PendingDic.Where(n => !AssetDic.ContainsKey(n.Key)))
             {
-                if (c.Value.IsDone)
-                    AssetDic.Add(c.Key, c.Value.Result);
+                if (pending.Value.IsDone)
+                    AssetDic.Add(pending.Key, pending.Value.Result);
                 else
-                    Addressables.Release(c.Value);
+                    Addressables.Release(pending.Value);
             }
 
             // Runs after pending handles are folded in, so an asset no list still wants is freed
@@ -94,13 +94,13 @@ public static class AssetsHandler
     private static void ReleaseAssets()
     {
         // ToList copies the matches so entries can be removed from AssetDic while looping.
-        foreach (var n in AssetDic.Where(n =>
+        foreach (var asset in AssetDic.Where(n =>
                      !GameManager.PreloadingGameAssets.Contains(n.Key) &&
                      !GameManager.PreloadingUiAssets.Contains(n.Key) &&
                      !GameManager.PendingAssets.Contains(n.Key)).ToList())
         {
-            n.Key.ReleaseInstance(n.Value);
-            AssetDic.Remove(n.Key);
+            asset.Key.ReleaseInstance(asset.Value);
+            AssetDic.Remove(asset.Key);
         }
 
         // Both lookups are rebuilt by the next load chain; keeping them would make Add throw on a
@@ -133,26 +133,26 @@ public static class AssetsHandler
             yield break;
         }
 
-        var temp = GameManager.PreloadingUiAssets[index].LoadAssetAsync<GameObject>();
-        while (!temp.IsDone)
+        var handle = GameManager.PreloadingUiAssets[index].LoadAssetAsync<GameObject>();
+        while (!handle.IsDone)
         {
-            currentAssetsLoadingProgress = temp.PercentComplete;
+            currentAssetsLoadingProgress = handle.PercentComplete;
             yield return null;
         }
 
         // A loaded asset is held for later screens; a failed load is released and skipped, and the
         // chain goes on with the next asset.
-        if (temp.Status == AsyncOperationStatus.Succeeded)
+        if (handle.Status == AsyncOperationStatus.Succeeded)
         {
             currentLoadedAssetsCount++;
             currentAssetsLoadingProgress = 0;
-            UiAssetsDic.Add(GameManager.PreloadingUiAssets[index], temp.Result);
-            AssetDic.Add(GameManager.PreloadingUiAssets[index], temp.Result);
+            UiAssetsDic.Add(GameManager.PreloadingUiAssets[index], handle.Result);
+            AssetDic.Add(GameManager.PreloadingUiAssets[index], handle.Result);
             yield return LoadUiAsset(index + 1);
         }
         else
         {
-            Addressables.Release(temp);
+            Addressables.Release(handle);
             currentLoadedAssetsCount++;
             yield return LoadUiAsset(index + 1);
         }
@@ -176,25 +176,25 @@ public static class AssetsHandler
             yield break;
         }
 
-        var temp = GameManager.PreloadingGameAssets[index].LoadAssetAsync<GameObject>();
-        while (!temp.IsDone)
+        var handle = GameManager.PreloadingGameAssets[index].LoadAssetAsync<GameObject>();
+        while (!handle.IsDone)
         {
-            currentAssetsLoadingProgress = temp.PercentComplete;
+            currentAssetsLoadingProgress = handle.PercentComplete;
             yield return null;
         }
 
         // On failure the handle is released and the next game asset loads.
-        if (temp.Status == AsyncOperationStatus.Succeeded)
+        if (handle.Status == AsyncOperationStatus.Succeeded)
         {
             currentLoadedAssetsCount++;
             currentAssetsLoadingProgress = 0;
-            GameAssetsDic.Add(GameManager.PreloadingGameAssets[index], temp.Result);
-            AssetDic.Add(GameManager.PreloadingGameAssets[index], temp.Result);
+            GameAssetsDic.Add(GameManager.PreloadingGameAssets[index], handle.Result);
+            AssetDic.Add(GameManager.PreloadingGameAssets[index], handle.Result);
             yield return LoadGameAsset(index + 1);
         }
         else
         {
-            Addressables.Release(temp);
+            Addressables.Release(handle);
             currentLoadedAssetsCount++;
             yield return LoadGameAsset(index + 1);
         }
