@@ -926,7 +926,7 @@ public static class GameManager
             PreloadingUiAssets = setting.InGameUiReferences.Union(levelInfo.AdditionUiAssetsReferences).ToList();
         }
 
-        PreloadingGameAssets = levelInfo.GameAssetsRefernces.ToList();;
+        PreloadingGameAssets = levelInfo.GameAssetsRefernces.ToList();
         PendingAssets = setting.InGameUiReferences.Union(setting.HangupUiReferences).ToList();
         if (level + 1 < setting.LevelInfos.Count)
         {
