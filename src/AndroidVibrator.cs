@@ -26,13 +26,13 @@ public static class AndroidVibrator
     /// Duration is in milliseconds. With activity null this does nothing, and Java-side exceptions
     /// are logged, not rethrown.
     /// </summary>
-    public static void DoVibrator(Int64 lMillionSecond, int nAmplitude = -1)
+    public static void DoVibrator(Int64 lMilliseconds, int nAmplitude = -1)
     {
         if (activity == null)
             return;
         try
         {
-            activity.Call( "DoVibrator", lMillionSecond, nAmplitude );
+            activity.Call( "DoVibrator", lMilliseconds, nAmplitude );
         }
         catch (Exception e)
         {
