@@ -18,11 +18,11 @@ public class InGameEvaluatePanel : MonoBehaviour
         var ac = GetComponent<PanelAnimationController>();
 
         MessageBroker.Default.Receive<ShowEvaluatePanelMsg>()
-        .Subscribe(a =>
+        .Subscribe(msg =>
         {
             gameObject.SetActive(true);
             // Each message replaces the close callback, so only the latest caller is notified.
-            OnClose = a.OnClose;
+            OnClose = msg.OnClose;
         })
         .AddTo(this);
 

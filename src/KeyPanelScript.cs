@@ -30,11 +30,11 @@ public class KeyPanelScript : MonoBehaviour
             .AddTo(this);
 
         MessageBroker.Default.Receive<ShowGetKeyPanelMsg>()
-            .Subscribe(a =>
+            .Subscribe(msg =>
             {
                 // The base amount is stored for whichever claim button is pressed next; the double
                 // claim grants twice this value.
-                BaseKeyCount = a.BaseKeyCount;
+                BaseKeyCount = msg.BaseKeyCount;
 
                 gameObject.SetActive(true);
                 goGetKeyPanel.SetActive(true);
