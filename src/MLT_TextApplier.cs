@@ -11,20 +11,20 @@ public class MLT_TextApplier : MonoBehaviour
 
     public MultiLanguageText MLT;
     public MLT_Asset MLT_Asset;
-    Text t;
+    Text text;
     // Use this for initialization
     void Awake()
     {
-        t = GetComponent<Text>();
+        text = GetComponent<Text>();
         // An assigned MLT_Asset overrides the inline MLT field.
         if (MLT_Asset != null)
         {
             this.MLT = MLT_Asset.MLT;
         }
-        t.text = MLT.Text;
+        text.text = MLT.Text;
         GameLanguageManager.OnLanguageChange.Subscribe(_ => 
         {
-            t.text = this.MLT.Text;
+            text.text = this.MLT.Text;
         }).AddTo(this);
     }
 }
