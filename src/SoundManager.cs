@@ -90,13 +90,13 @@ public class SoundManager : MonoBehaviour {
 	/// async void: callers cannot wait for it and exceptions are not returned to them. The volume
 	/// is captured before fading so the fade back returns to it.
 	/// </summary>
-	public async void PlayBackgroundMusic(AudioClip ac, float fadeTime = 0f) {
+	public async void PlayBackgroundMusic(AudioClip clip, float fadeTime = 0f) {
 		float volume = BackgroundMusicVolume;
 
 		BackgroundMusic.DOFade(0f, fadeTime);
 		await Task.Delay(Mathf.CeilToInt(fadeTime * 1000));
 
-		BackgroundMusic.clip = ac;
+		BackgroundMusic.clip = clip;
 		BackgroundMusic.Play();
 		BackgroundMusic.DOFade(volume, fadeTime);
 
@@ -111,7 +111,7 @@ public class SoundManager : MonoBehaviour {
 	/// Reuses an idle source when one exists, otherwise adds a source, so the pool grows to the
 	/// most sounds playing at once.
 	/// </summary>
-	public void PlaySoundEffect(AudioClip ac, bool isLooping = false) {
+	public void PlaySoundEffect(AudioClip clip, bool isLooping = false) {
 		AudioSource availableAS;
 		if(EffectSounds.Any(n => !n.isPlaying)) {
 			availableAS = EffectSounds.First(n => !n.isPlaying);
@@ -122,17 +122,17 @@ public class SoundManager : MonoBehaviour {
 			EffectSounds.Add(availableAS);
 		}
 
-		availableAS.clip = ac;
+		availableAS.clip = clip;
 		availableAS.volume = EffectSoundVolume;
 		availableAS.Play();
 		availableAS.loop = isLooping;
 	}
 
 	public void PlaySoundEffect(AudioTypeDefault audioTypeDefault) {
-		AudioClip ac = null;
-		dictAudioClipDefault.TryGetValue(audioTypeDefault, out ac);
-		if(ac != null) {
-			PlaySoundEffect(ac, false);
+		AudioClip clip = null;
+		dictAudioClipDefault.TryGetValue(audioTypeDefault, out clip);
+		if(clip != null) {
+			PlaySoundEffect(clip, false);
 		}
 	}
 
@@ -140,8 +140,8 @@ public class SoundManager : MonoBehaviour {
 		PlaySoundEffect(AudioTypeDefault.Audio_Click);
 	}
 
-	public void StopPlayingSoundEffect(AudioClip ac, float fadeTime = 0f) {
-		foreach(var item in EffectSounds.Where(n => n.clip == ac)) {
+	public void StopPlayingSoundEffect(AudioClip clip, float fadeTime = 0f) {
+		foreach(var item in EffectSounds.Where(n => n.clip == clip)) {
 			// Stop runs when the fade tween is killed, which includes its normal completion.
 			item.DOFade(0, fadeTime).OnKill(() => { item.Stop(); });
 		}
