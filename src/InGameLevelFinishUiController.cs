@@ -60,17 +60,17 @@ public class InGameLevelFinishUiController : MonoBehaviour
         // labels; a null array always shows the "next" labels.
         if (GameManager.CurrentExtraLevel != null && GameManager.CurrentExtraLevel[1] == 5)
         {
-            txtNext1.gameObject.SetActive(false);
-            txtNext2.gameObject.SetActive(false);
-            txtPark1.gameObject.SetActive(true);
-            txtPark2.gameObject.SetActive(true);
+            txtNext1.SetActive(false);
+            txtNext2.SetActive(false);
+            txtPark1.SetActive(true);
+            txtPark2.SetActive(true);
         }
         else
         {
-            txtNext1.gameObject.SetActive(true);
-            txtNext2.gameObject.SetActive(true);
-            txtPark1.gameObject.SetActive(false);
-            txtPark2.gameObject.SetActive(false);
+            txtNext1.SetActive(true);
+            txtNext2.SetActive(true);
+            txtPark1.SetActive(false);
+            txtPark2.SetActive(false);
         }
 
         // Once an element unlocks, the plain hangup button is hidden so only the gift variant
