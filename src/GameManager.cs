@@ -79,7 +79,7 @@ public static class GameManager
     public static List<AssetReference> PreloadingUiAssets { get; set; } = new List<AssetReference>();
     public static List<AssetReference> PreloadingGameAssets { get; set; } = new List<AssetReference>();
     public static List<AssetReference> PendingAssets { get; set; } = new List<AssetReference>();
-    static int currentLevel
+    static int lastLevel
     {
         get { return SaveHandler.GetSystemData(LAST_LEVEL_TITLE, -1); }
         set { SaveHandler.SetSystemData(LAST_LEVEL_TITLE, value); }
@@ -263,36 +263,36 @@ public static class GameManager
             else
             {
                 GameAnalysis.SendEvent("完成关卡", 
-                new KeyValuePair<string, string>("关卡", string.Format("{0:000}", currentLevel)),
+                new KeyValuePair<string, string>("关卡", string.Format("{0:000}", lastLevel)),
                 new KeyValuePair<string, string>("用时", GetEnterTimeString()));
 
                 // Unlocks the next level only if it exists and is still Locked (0). An already
                 // unlocked or cleared state is never lowered.
-                if (levelData.Count > (currentLevel + 1) && levelData[currentLevel + 1] == (int)ModeStatus.Locked)
+                if (levelData.Count > (lastLevel + 1) && levelData[lastLevel + 1] == (int)ModeStatus.Locked)
                 {
-                    levelData[currentLevel + 1] = (int)ModeStatus.InProcess;
+                    levelData[lastLevel + 1] = (int)ModeStatus.InProcess;
                 }
                 // When the next level is special, the level after it is unlocked too, so a player
                 // can bypass the special level without the ad.
-                if (IsSPLevel(currentLevel + 1) && levelData.Count > (currentLevel + 2) && levelData[currentLevel + 2] == (int)ModeStatus.Locked)
+                if (IsSPLevel(lastLevel + 1) && levelData.Count > (lastLevel + 2) && levelData[lastLevel + 2] == (int)ModeStatus.Locked)
                 {
-                    levelData[currentLevel + 2] = (int)ModeStatus.InProcess;
+                    levelData[lastLevel + 2] = (int)ModeStatus.InProcess;
                 }
                 // The state is captured before it is overwritten with 2, so the first-clear check
                 // below still sees the old value.
-                var lastLevelState = levelData[currentLevel];
+                var lastLevelState = levelData[lastLevel];
                 // TreasureCounter grows only on the first clear of a main level; replays of a
                 // cleared level add nothing.
-                if (levelData[currentLevel] != 2)
+                if (levelData[lastLevel] != 2)
                 {
                     TreasureCounter += 1;
                 }
 
-                levelData[currentLevel] = 2;
+                levelData[lastLevel] = 2;
                 // 第一次过关
                 if (lastLevelState < 2)
                 {
-                    onLevelFirstClear.OnNext(currentLevel);
+                    onLevelFirstClear.OnNext(lastLevel);
                 }
                 // Only main-level progress is saved here. Extra and festival clears only report
                 // analytics and the first-clear event.
@@ -313,11 +313,11 @@ public static class GameManager
             }
             else
             {
-                if (IsSPLevel(currentLevel + 1))
+                if (IsSPLevel(lastLevel + 1))
                 {
                     // Same slot mapping as EnterSpLevel: the next level is special, and
-                    // currentLevel+2 over 10, minus 1, gives its spLevelData slot.
-                    int index = (currentLevel + 2) / 10 - 1;
+                    // lastLevel+2 over 10, minus 1, gives its spLevelData slot.
+                    int index = (lastLevel + 2) / 10 - 1;
                     // A special level counts as unlocked only if its slot exists and is true. A
                     // list that is too short counts as locked, so old saves stay valid.
                     if (spLevelData.Count <= index || spLevelData[index] == false)
@@ -334,13 +334,13 @@ public static class GameManager
                     }
                     else
                     {
-                        MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(currentLevel + 1));
+                        MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(lastLevel + 1));
                         return;
                     }
                 }
                 else
                 {
-                    MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(currentLevel + 1));
+                    MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(lastLevel + 1));
                 }
                 // Only the normal (non-special) path gets here, because both special-level
                 // branches return first.
@@ -361,13 +361,13 @@ public static class GameManager
                 {
                     // Same unlock rule as on a level clear, but the skipped level itself is not
                     // marked cleared and TreasureCounter is unchanged.
-                    if (levelData.Count > (currentLevel + 1) && levelData[currentLevel + 1] == (int)ModeStatus.Locked)
+                    if (levelData.Count > (lastLevel + 1) && levelData[lastLevel + 1] == (int)ModeStatus.Locked)
                     {
-                        levelData[currentLevel + 1] = (int)ModeStatus.InProcess;
+                        levelData[lastLevel + 1] = (int)ModeStatus.InProcess;
                     }
-                    if (IsSPLevel(currentLevel + 1) && levelData.Count > (currentLevel + 2) && levelData[currentLevel + 2] == (int)ModeStatus.Locked)
+                    if (IsSPLevel(lastLevel + 1) && levelData.Count > (lastLevel + 2) && levelData[lastLevel + 2] == (int)ModeStatus.Locked)
                     {
-                        levelData[currentLevel + 2] = (int)ModeStatus.InProcess;
+                        levelData[lastLevel + 2] = (int)ModeStatus.InProcess;
                     }
                     SaveHandler.SetSystemData(LEVEL_DATA_TITLE, levelData);
                     // Reuses the next-level handler, so special-level gating and the fullscreen-ad
@@ -453,7 +453,7 @@ public static class GameManager
                 CurrentLevel = levelData.FindLastIndex(i => i > (int)ModeStatus.Locked);
             }
 
-            // Clears the backing save key currentLevel to -1 at every start. Only the public
+            // Clears the backing save key lastLevel to -1 at every start. Only the public
             // CurrentLevel keeps the resume point found above.
             ClearCurrentLevelIndex();
             HangupManager_New.OnHangupManagerReady.Subscribe(n => 
@@ -544,7 +544,7 @@ public static class GameManager
     #region Methods
     static void ClearCurrentLevelIndex()
     {
-        currentLevel = -1;
+        lastLevel = -1;
         CurrentExtraLevel = null;
         CurrentFestivalLevel = -1;
     }
@@ -601,7 +601,7 @@ public static class GameManager
         onLeaveHangupScene.OnNext(new Unit());
         // Resumes at the next level if the remembered level is cleared, otherwise retries it.
         // It reads CurrentLevel, as ContinueGame does, since ClearCurrentLevelIndex sets the saved
-        // currentLevel to -1.
+        // lastLevel to -1.
         MainSceneController.Instance.FadeOut(0.2f,
         () => EnterLevelScene(CurrentLevel >= (int)ModeStatus.Locked && levelData[CurrentLevel] > (int)ModeStatus.InProcess ? CurrentLevel + 1 : CurrentLevel));
     }
@@ -706,11 +706,11 @@ public static class GameManager
 
     public static void EnterSpLevel()
     {
-        if (IsSPLevel(currentLevel + 1))
+        if (IsSPLevel(lastLevel + 1))
         {
-            // Here the special level is currentLevel+1, so the same slot formula uses
-            // currentLevel+2. currentLevel 8 gives (10)/10-1 = slot 0.
-            int index = (currentLevel + 2) / 10 - 1;
+            // Here the special level is lastLevel+1, so the same slot formula uses
+            // lastLevel+2. lastLevel 8 gives (10)/10-1 = slot 0.
+            int index = (lastLevel + 2) / 10 - 1;
             if (spLevelData.Count <= index || spLevelData[index] == false)
             {
                 if (!FensaRexController.GetIncentiveAd() || !VellenixAdSdkController.IsIncludeAd)
@@ -730,7 +730,7 @@ public static class GameManager
                         }
                         spLevelData[index] = true;
                         SaveHandler.SetSystemData(SP_LEVEL_DATA_TITLE, spLevelData);
-                        MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(currentLevel + 1));
+                        MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(lastLevel + 1));
                     });
                     VellenixAdSdkController.ShowRewardAd(VellenixAdSdkController.AdEvent.special);
                     return;
@@ -740,7 +740,7 @@ public static class GameManager
             }
             else
             {
-                MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(currentLevel + 1));
+                MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(lastLevel + 1));
             }
         }
     }
@@ -803,9 +803,9 @@ public static class GameManager
     }
     public static void SkipSpLevel()
     {
-        if (IsSPLevel(currentLevel + 1))
+        if (IsSPLevel(lastLevel + 1))
         {
-            MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(currentLevel + 2));
+            MainSceneController.Instance.FadeOut(0.2f, () => EnterLevelScene(lastLevel + 2));
         }
     }
     public static void EnterExtraLevel(int nExtraTrunkIndex, int nExtraLevelIndex)
@@ -945,8 +945,8 @@ public static class GameManager
         
         
         // Both the saved index and the public property are set, because handlers read the saved
-        // currentLevel while ContinueGame reads CurrentLevel.
-        currentLevel = level;
+        // lastLevel while ContinueGame reads CurrentLevel.
+        lastLevel = level;
         CurrentLevel = level;
 
         onEnterLevel.OnNext(level);
