@@ -79,12 +79,12 @@ namespace GDT.IOS
             // Values are thousandths of the viewport with the origin at the top-left, taken from
             // the top-left corner; a rect whose top-left is at viewport (0.25, 0.9) gives posX
             // 250, posY 100.
-            posX = (int)UnityEngine.Mathf.RoundToInt(pos[1].x * 1000);
-            posY = (int)UnityEngine.Mathf.RoundToInt((1f - pos[1].y) * 1000);
+            posX = UnityEngine.Mathf.RoundToInt(pos[1].x * 1000);
+            posY = UnityEngine.Mathf.RoundToInt((1f - pos[1].y) * 1000);
             // Width spans bottom-left to bottom-right, height bottom-left to top-left; a rect
             // covering half the screen width and a tenth of its height gives 500 and 100.
-            width = (int)UnityEngine.Mathf.RoundToInt((pos[3].x - pos[0].x) * 1000);
-            height = (int)UnityEngine.Mathf.RoundToInt((pos[1].y - pos[0].y) * 1000);
+            width = UnityEngine.Mathf.RoundToInt((pos[3].x - pos[0].x) * 1000);
+            height = UnityEngine.Mathf.RoundToInt((pos[1].y - pos[0].y) * 1000);
         }
         public static GDT_Banner Load(string placementID, string appID,int posX,int posY, int width, int height)
         {
