@@ -194,11 +194,11 @@ namespace FensaRex
             // The NONE constant is read from the Java enum on every call and used to test the
             // result.
             AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.zeus.sdk.ad.base.AdType");
-            AndroidJavaObject temp= androidJavaClass.GetStatic<AndroidJavaObject>("NONE");
-            AndroidJavaObject temp2 = instance.Call<AndroidJavaObject>("hasRewardAd",AndroidSDKUtility.SDK.activity,eventType);
+            AndroidJavaObject noneType= androidJavaClass.GetStatic<AndroidJavaObject>("NONE");
+            AndroidJavaObject adType = instance.Call<AndroidJavaObject>("hasRewardAd",AndroidSDKUtility.SDK.activity,eventType);
             // An ad counts as available only when Java returns a non-null type other than NONE.
             // The comparison uses Java equals, not C# reference equality.
-            return temp2 != null && !temp2.Call<bool>("equals", temp);
+            return adType != null && !adType.Call<bool>("equals", noneType);
         }
 
         /// <summary>
