@@ -7,12 +7,12 @@ public class MoreGameControl : MonoBehaviour
 {
     void Start()
     {
-        bool b = VellenixConfigSdkController.GetBool("more");
+        bool showMore = VellenixConfigSdkController.GetBool("more");
         Observable.TimerFrame(1).Subscribe(_ =>
         {
-            b = VellenixConfigSdkController.GetBool("more");
-            transform.gameObject.SetActive(b);
-            if (b)
+            showMore = VellenixConfigSdkController.GetBool("more");
+            transform.gameObject.SetActive(showMore);
+            if (showMore)
                 GetComponent<Button>().onClick.AddListener(FensaRexController.MoreGame);
         });
     }
