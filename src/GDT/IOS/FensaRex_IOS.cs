@@ -161,14 +161,14 @@ namespace GDT.IOS
         [DllImport("__Internal")]
         private static extern IntPtr GDT_LoadInterstitial(string posId, string appId, GDT_Interstitial_OnReady onReady, GDT_Interstitial_OnClose onClose, GDT_Interstitial_OnError onError);
         [DllImport("__Internal")]
-        private static extern void GDT_ReloadInterstitial(IntPtr video);
+        private static extern void GDT_ReloadInterstitial(IntPtr interstitial);
         [DllImport("__Internal")]
-        private static extern bool GDT_ShowInterstitial(IntPtr video);
+        private static extern bool GDT_ShowInterstitial(IntPtr interstitial);
 
 
-        private delegate void GDT_Interstitial_OnReady(IntPtr video);
-        private delegate void GDT_Interstitial_OnClose(IntPtr video);
-        private delegate void GDT_Interstitial_OnError(IntPtr video, int code);
+        private delegate void GDT_Interstitial_OnReady(IntPtr interstitial);
+        private delegate void GDT_Interstitial_OnClose(IntPtr interstitial);
+        private delegate void GDT_Interstitial_OnError(IntPtr interstitial, int code);
 
 
         public static GDT_Interstitial Load(string placementID, string appID)
@@ -185,27 +185,27 @@ namespace GDT.IOS
 
         private static readonly Dictionary<IntPtr, GDT_Interstitial> dic = new Dictionary<IntPtr, GDT_Interstitial>();
         [AOT.MonoPInvokeCallback(typeof(GDT_Interstitial_OnReady))]
-        private static void Interstitial_OnReady(IntPtr video)
+        private static void Interstitial_OnReady(IntPtr interstitial)
         {
-            if (dic.ContainsKey(video))
+            if (dic.ContainsKey(interstitial))
             {
-                dic[video].InvokeOnReady();
+                dic[interstitial].InvokeOnReady();
             }
         }
         [AOT.MonoPInvokeCallback(typeof(GDT_Interstitial_OnClose))]
-        private static void Interstitial_OnClose(IntPtr video)
+        private static void Interstitial_OnClose(IntPtr interstitial)
         {
-            if (dic.ContainsKey(video))
+            if (dic.ContainsKey(interstitial))
             {
-                dic[video].InvokeOnClose();
+                dic[interstitial].InvokeOnClose();
             }
         }
         [AOT.MonoPInvokeCallback(typeof(GDT_Interstitial_OnError))]
-        private static void Interstitial_OnError(IntPtr video, int code)
+        private static void Interstitial_OnError(IntPtr interstitial, int code)
         {
-            if (dic.ContainsKey(video))
+            if (dic.ContainsKey(interstitial))
             {
-                dic[video].InvokeOnError(code);
+                dic[interstitial].InvokeOnError(code);
             }
         }
         public class GDT_Interstitial
