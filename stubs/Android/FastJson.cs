@@ -15,14 +15,14 @@ namespace Android
     [JavaClass("com.alibaba.fastjson.JSONObject")]
     public sealed class JSONObject
     {
-        readonly JObject o;
-        public JSONObject(JObject o) { this.o = o; }
+        readonly JObject json;
+        public JSONObject(JObject json) { this.json = json; }
 
         public string getString(string key)
         {
-            JToken t = o[key];
-            if (t == null || t.Type == JTokenType.Null) return null;
-            return t is JValue v ? Convert.ToString(v.Value, CultureInfo.InvariantCulture) : t.ToString(Formatting.None);
+            JToken token = json[key];
+            if (token == null || token.Type == JTokenType.Null) return null;
+            return token is JValue value ? Convert.ToString(value.Value, CultureInfo.InvariantCulture) : token.ToString(Formatting.None);
         }
     }
 }

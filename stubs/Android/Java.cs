@@ -15,12 +15,12 @@ namespace Android
 
     public abstract class JavaEnum
     {
-        readonly string n;
-        readonly int o;
-        protected JavaEnum(string name, int ordinal) { n = name; o = ordinal; }
-        public int ordinal() { return o; }
+        readonly string name;
+        readonly int position;
+        protected JavaEnum(string name, int ordinal) { this.name = name; position = ordinal; }
+        public int ordinal() { return position; }
         public bool equals(object other) { return ReferenceEquals(this, other); }
-        public override string ToString() { return n; }
+        public override string ToString() { return name; }
     }
 
     public static class Java

@@ -35,7 +35,7 @@ namespace Android
     {
         readonly FragmentManager manager;
         readonly List<KeyValuePair<string, object>> adds = new List<KeyValuePair<string, object>>();
-        internal FragmentTransaction(FragmentManager m) { manager = m; }
+        internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
         public FragmentTransaction add(object fragment, string tag) { adds.Add(new KeyValuePair<string, object>(tag, fragment)); return this; }
 
         // Not on the back stack: Android answers a negative id.

@@ -124,14 +124,14 @@ namespace Android
     [JavaClass("com.zeus.sdk.ad.base.AdType")]
     public sealed class AdType : JavaEnum
     {
-        AdType(string n, int o) : base(n, o) { }
+        AdType(string name, int ordinal) : base(name, ordinal) { }
         public static readonly AdType NONE = new AdType("NONE", 0), BANNER = new AdType("BANNER", 1), VIDEO = new AdType("VIDEO", 3);
     }
 
     [JavaClass("com.zeus.sdk.ad.base.AdCallbackType")]
     public sealed class AdCallbackType : JavaEnum
     {
-        AdCallbackType(string n, int o) : base(n, o) { }
+        AdCallbackType(string name, int ordinal) : base(name, ordinal) { }
         public static readonly AdCallbackType SHOW = new AdCallbackType("SHOW", 2), SHOW_FAILED = new AdCallbackType("SHOW_FAILED", 3),
             CLOSED = new AdCallbackType("CLOSED", 4), PLAY_COMPLETE = new AdCallbackType("PLAY_COMPLETE", 7), REWARD = new AdCallbackType("REWARD", 8);
     }
@@ -160,13 +160,13 @@ namespace Android
         {
             bool ready = Settings.Bool("rewardAd");
             Java.Log("reward ad " + eventType + (ready ? " shown" : " not ready"));
-            AndroidJavaProxy l = callbacks;
-            if (l == null) return;
+            AndroidJavaProxy listener = callbacks;
+            if (listener == null) return;
             Java.Later(() =>
             {
-                if (!ready) { l.Invoke("onAdCallback", new object[] { AdType.VIDEO, AdCallbackType.SHOW_FAILED, eventType }); return; }
+                if (!ready) { listener.Invoke("onAdCallback", new object[] { AdType.VIDEO, AdCallbackType.SHOW_FAILED, eventType }); return; }
                 foreach (AdCallbackType t in new[] { AdCallbackType.SHOW, AdCallbackType.PLAY_COMPLETE, AdCallbackType.REWARD, AdCallbackType.CLOSED })
-                    l.Invoke("onAdCallback", new object[] { AdType.VIDEO, t, eventType });
+                    listener.Invoke("onAdCallback", new object[] { AdType.VIDEO, t, eventType });
             });
         }
 
