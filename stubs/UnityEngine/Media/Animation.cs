@@ -40,21 +40,21 @@ namespace UnityEngine
     public class AnimationState
     {
         readonly AnimationClip clip;
-        float t, at;
-        bool on;
+        float time0, at;
+        bool playing;
         internal AnimationState(AnimationClip clip) { this.clip = clip; }
         public float length => clip.length;
         // A playing state runs with Time.time; at the clip's end it stops and rewinds, as a non-looping clip does.
         public float time
         {
-            get { if (on && t + Time.time - at >= length) { on = false; t = 0; } return on ? t + Time.time - at : t; }
-            set { t = value; at = Time.time; }
+            get { if (playing && time0 + Time.time - at >= length) { playing = false; time0 = 0; } return playing ? time0 + Time.time - at : time0; }
+            set { time0 = value; at = Time.time; }
         }
         public bool enabled
         {
-            get { _ = time; return on; }
-            set { if (value == enabled) return; t = time; at = Time.time; on = value; }
+            get { _ = time; return playing; }
+            set { if (value == enabled) return; time0 = time; at = Time.time; playing = value; }
         }
-        internal void Stop() { on = false; t = 0; }
+        internal void Stop() { playing = false; time0 = 0; }
     }
 }
