@@ -43,14 +43,14 @@ namespace UnityEngine
             {
                 position = wp; rotation = wr;
                 var ps = p != null ? p.lossyScale : Vector3.one;
-                lscale = new Vector3(D(ws.x, ps.x), D(ws.y, ps.y), D(ws.z, ps.z));
+                lscale = new Vector3(Divide(ws.x, ps.x), Divide(ws.y, ps.y), Divide(ws.z, ps.z));
             }
             if (!g.IsLive) return;
             bool nowActive = g.activeInHierarchy;
             if (!wasLive) { if (nowActive) EngineHost.ActivationChanged(g, true); }
             else if (wasActive != nowActive) EngineHost.ActivationChanged(g, nowActive);
         }
-        static float D(float a, float b) => b == 0 ? a : a / b;
+        static float Divide(float a, float b) => b == 0 ? a : a / b;
 
         public int GetSiblingIndex() => par != null ? par.children.IndexOf(this) : Math.Max(0, EngineHost.roots.IndexOf(gameObject));
         public void SetSiblingIndex(int index)
@@ -100,7 +100,7 @@ namespace UnityEngine
         {
             if (par != null) p = par.InverseTransformPoint(p);
             var l = Quaternion.Inverse(lrot) * (p - lpos);
-            return new Vector3(D(l.x, lscale.x), D(l.y, lscale.y), D(l.z, lscale.z));
+            return new Vector3(Divide(l.x, lscale.x), Divide(l.y, lscale.y), Divide(l.z, lscale.z));
         }
         public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
     }
