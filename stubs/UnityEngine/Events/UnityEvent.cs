@@ -26,15 +26,15 @@ namespace UnityEngine.Events
     {
         [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] List<Delegate> runtime;
-        List<Delegate> R { get { return runtime ?? (runtime = new List<Delegate>()); } }
+        List<Delegate> Listeners { get { return runtime ?? (runtime = new List<Delegate>()); } }
 
         internal void AddPersistentCall(Object target, string method, Object objectArg, string argJson, bool hasArg)
         {
             m_PersistentCalls.Add(new PersistentCall { target = target, method = method, objectArg = objectArg, arg = argJson, hasArg = hasArg });
         }
 
-        protected void Add(Delegate d) { if (d != null) R.Add(d); }
-        protected void Remove(Delegate d) { R.Remove(d); }
+        protected void Add(Delegate d) { if (d != null) Listeners.Add(d); }
+        protected void Remove(Delegate d) { Listeners.Remove(d); }
 
         // Persistent calls run first, then runtime listeners, as in Unity; a destroyed target is skipped.
         protected void DoInvoke(object[] args)
@@ -49,7 +49,7 @@ namespace UnityEngine.Events
                     : c.hasArg ? new[] { ArgFor(c, ps[0].ParameterType) } : args;
                 Call(() => m.Invoke(c.target, a));
             }
-            foreach (var d in R.ToArray())
+            foreach (var d in Listeners.ToArray())
                 Call(() => d.DynamicInvoke(args));
         }
 
