@@ -10,7 +10,7 @@ namespace UniRx
     // Runs timed work on the engine's simulated time and per-frame work once a frame, both from EngineHost.FrameWork.
     sealed class FrameLoop : IScheduler
     {
-        internal static readonly FrameLoop I = new FrameLoop();
+        internal static readonly FrameLoop Instance = new FrameLoop();
         static readonly DateTimeOffset Epoch = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);
         readonly List<Job> timed = new List<Job>(), frames = new List<Job>();
         double seconds;

@@ -14,17 +14,17 @@ namespace UniRx
     public static class Observable
     {
         // Frame- and time-bound sources: the engine's frames and simulated time, on its loop.
-        public static IObservable<long> EveryUpdate() => RxO.Create<long>(o => { long n = 0; return FrameLoop.I.EachFrame(() => o.OnNext(n++)); });
+        public static IObservable<long> EveryUpdate() => RxO.Create<long>(o => { long n = 0; return FrameLoop.Instance.EachFrame(() => o.OnNext(n++)); });
 
         public static IObservable<long> TimerFrame(int dueTimeFrameCount) => RxO.Create<long>(o =>
         {
             int n = 0;
-            return FrameLoop.I.EachFrame(() => { if (++n < dueTimeFrameCount) return; o.OnNext(0); o.OnCompleted(); });
+            return FrameLoop.Instance.EachFrame(() => { if (++n < dueTimeFrameCount) return; o.OnNext(0); o.OnCompleted(); });
         });
 
-        public static IObservable<long> Timer(TimeSpan dueTime) => RxO.Timer(dueTime, FrameLoop.I);
-        public static IObservable<long> Interval(TimeSpan period) => RxO.Interval(period, FrameLoop.I);
-        public static IObservable<T> Take<T>(this IObservable<T> source, TimeSpan duration) => RxO.Take(source, duration, FrameLoop.I);
+        public static IObservable<long> Timer(TimeSpan dueTime) => RxO.Timer(dueTime, FrameLoop.Instance);
+        public static IObservable<long> Interval(TimeSpan period) => RxO.Interval(period, FrameLoop.Instance);
+        public static IObservable<T> Take<T>(this IObservable<T> source, TimeSpan duration) => RxO.Take(source, duration, FrameLoop.Instance);
 
         // Lets the first value through, then drops values until dueTime has passed.
         public static IObservable<T> ThrottleFirst<T>(this IObservable<T> source, TimeSpan dueTime) => RxO.Create<T>(o =>
@@ -35,7 +35,7 @@ namespace UniRx
             {
                 if (!open) return;
                 open = false;
-                gate.Disposable = FrameLoop.I.After(dueTime, () => open = true);
+                gate.Disposable = FrameLoop.Instance.After(dueTime, () => open = true);
                 o.OnNext(x);
             }, o.OnError, o.OnCompleted);
             return new RxD.CompositeDisposable(sub, gate);
@@ -52,7 +52,7 @@ namespace UniRx
                 latest = x;
                 has = true;
                 int n = 0;
-                timer.Disposable = FrameLoop.I.EachFrame(() =>
+                timer.Disposable = FrameLoop.Instance.EachFrame(() =>
                 {
                     if (++n < frameCount) return;
                     has = false;
@@ -72,7 +72,7 @@ namespace UniRx
             if (Gone()) { o.OnCompleted(); return RxD.Disposable.Empty; }
             var last = propertySelector(source);
             o.OnNext(last);
-            return FrameLoop.I.EachFrame(() =>
+            return FrameLoop.Instance.EachFrame(() =>
             {
                 if (Gone()) { o.OnCompleted(); return; }
                 TProperty v;
