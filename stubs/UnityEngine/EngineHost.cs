@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Component> live = new List<Component>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour b, string m, float at, float rep)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(Object o, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
@@ -226,7 +226,7 @@ namespace UnityEngine
         {
             c.destroyed = true;
             live.Remove(c);
-            if (c is MonoBehaviour mb) { StopRoutines(mb, r => true); invokes.RemoveAll(i => i.b == mb); }
+            if (c is MonoBehaviour mb) { StopRoutines(mb, r => true); invokes.RemoveAll(i => i.owner == mb); }
         }
 
         // ---- coroutines ----
@@ -296,20 +296,20 @@ namespace UnityEngine
         }
 
         // ---- invoke ----
-        internal static void AddInvoke(MonoBehaviour b, string m, float t, float rep) => invokes.Add((b, m, Time.time + Math.Max(0, t), rep));
-        internal static void CancelInvokes(MonoBehaviour b, string m) => invokes.RemoveAll(i => i.b == b && (m == null || i.m == m));
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) => invokes.Add((owner, method, Time.time + Math.Max(0, delay), repeat));
+        internal static void CancelInvokes(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
 
         static void RunInvokes()
         {
             foreach (var inv in invokes.ToArray())
             {
                 var cur = inv;
-                while (cur.at <= Time.time && !cur.b.destroyed)
+                while (cur.at <= Time.time && !cur.owner.destroyed)
                 {
                     int k = invokes.IndexOf(cur);
                     if (k < 0) break;
-                    if (cur.rep > 0) invokes[k] = cur = (cur.b, cur.m, cur.at + cur.rep, cur.rep); else invokes.RemoveAt(k);
-                    CallMessage(cur.b, cur.m);
+                    if (cur.repeat > 0) invokes[k] = cur = (cur.owner, cur.method, cur.at + cur.repeat, cur.repeat); else invokes.RemoveAt(k);
+                    CallMessage(cur.owner, cur.method);
                 }
             }
         }
