@@ -34,42 +34,42 @@ namespace UniRx.Triggers
 
     public class ObservablePointerClickTrigger : MonoBehaviour, IPointerClickHandler
     {
-        Subject<PointerEventData> s;
-        void IPointerClickHandler.OnPointerClick(PointerEventData e) => s?.OnNext(e);
-        void OnDestroy() => s?.OnCompleted();
-        public IObservable<PointerEventData> OnPointerClickAsObservable() => s ?? (s = new Subject<PointerEventData>());
+        Subject<PointerEventData> events;
+        void IPointerClickHandler.OnPointerClick(PointerEventData e) => events?.OnNext(e);
+        void OnDestroy() => events?.OnCompleted();
+        public IObservable<PointerEventData> OnPointerClickAsObservable() => events ?? (events = new Subject<PointerEventData>());
     }
 
     public class ObservablePointerDownTrigger : MonoBehaviour, IPointerDownHandler
     {
-        Subject<PointerEventData> s;
-        void IPointerDownHandler.OnPointerDown(PointerEventData e) => s?.OnNext(e);
-        void OnDestroy() => s?.OnCompleted();
-        public IObservable<PointerEventData> OnPointerDownAsObservable() => s ?? (s = new Subject<PointerEventData>());
+        Subject<PointerEventData> events;
+        void IPointerDownHandler.OnPointerDown(PointerEventData e) => events?.OnNext(e);
+        void OnDestroy() => events?.OnCompleted();
+        public IObservable<PointerEventData> OnPointerDownAsObservable() => events ?? (events = new Subject<PointerEventData>());
     }
 
     public class ObservablePointerUpTrigger : MonoBehaviour, IPointerUpHandler
     {
-        Subject<PointerEventData> s;
-        void IPointerUpHandler.OnPointerUp(PointerEventData e) => s?.OnNext(e);
-        void OnDestroy() => s?.OnCompleted();
-        public IObservable<PointerEventData> OnPointerUpAsObservable() => s ?? (s = new Subject<PointerEventData>());
+        Subject<PointerEventData> events;
+        void IPointerUpHandler.OnPointerUp(PointerEventData e) => events?.OnNext(e);
+        void OnDestroy() => events?.OnCompleted();
+        public IObservable<PointerEventData> OnPointerUpAsObservable() => events ?? (events = new Subject<PointerEventData>());
     }
 
     public class ObservablePointerExitTrigger : MonoBehaviour, IPointerExitHandler
     {
-        Subject<PointerEventData> s;
-        void IPointerExitHandler.OnPointerExit(PointerEventData e) => s?.OnNext(e);
-        void OnDestroy() => s?.OnCompleted();
-        public IObservable<PointerEventData> OnPointerExitAsObservable() => s ?? (s = new Subject<PointerEventData>());
+        Subject<PointerEventData> events;
+        void IPointerExitHandler.OnPointerExit(PointerEventData e) => events?.OnNext(e);
+        void OnDestroy() => events?.OnCompleted();
+        public IObservable<PointerEventData> OnPointerExitAsObservable() => events ?? (events = new Subject<PointerEventData>());
     }
 
     public class ObservableDragTrigger : MonoBehaviour, IDragHandler
     {
-        Subject<PointerEventData> s;
-        void IDragHandler.OnDrag(PointerEventData e) => s?.OnNext(e);
-        void OnDestroy() => s?.OnCompleted();
-        public IObservable<PointerEventData> OnDragAsObservable() => s ?? (s = new Subject<PointerEventData>());
+        Subject<PointerEventData> events;
+        void IDragHandler.OnDrag(PointerEventData e) => events?.OnNext(e);
+        void OnDestroy() => events?.OnCompleted();
+        public IObservable<PointerEventData> OnDragAsObservable() => events ?? (events = new Subject<PointerEventData>());
     }
 
     // A missing or destroyed owner gives an empty stream.

@@ -13,22 +13,22 @@ namespace UniRx
 
     public class Subject<T> : IObserver<T>, IObservable<T>, IDisposable
     {
-        readonly Rx.Subject<T> s = new Rx.Subject<T>();
-        public void OnNext(T value) => s.OnNext(value);
-        public void OnError(Exception error) => s.OnError(error);
-        public void OnCompleted() => s.OnCompleted();
-        public IDisposable Subscribe(IObserver<T> observer) => s.Subscribe(observer);
-        public void Dispose() => s.Dispose();
+        readonly Rx.Subject<T> inner = new Rx.Subject<T>();
+        public void OnNext(T value) => inner.OnNext(value);
+        public void OnError(Exception error) => inner.OnError(error);
+        public void OnCompleted() => inner.OnCompleted();
+        public IDisposable Subscribe(IObserver<T> observer) => inner.Subscribe(observer);
+        public void Dispose() => inner.Dispose();
     }
 
     public class AsyncSubject<T> : IObserver<T>, IObservable<T>, IDisposable
     {
-        readonly Rx.AsyncSubject<T> s = new Rx.AsyncSubject<T>();
-        public void OnNext(T value) => s.OnNext(value);
-        public void OnError(Exception error) => s.OnError(error);
-        public void OnCompleted() => s.OnCompleted();
-        public IDisposable Subscribe(IObserver<T> observer) => s.Subscribe(observer);
-        public void Dispose() => s.Dispose();
+        readonly Rx.AsyncSubject<T> inner = new Rx.AsyncSubject<T>();
+        public void OnNext(T value) => inner.OnNext(value);
+        public void OnError(Exception error) => inner.OnError(error);
+        public void OnCompleted() => inner.OnCompleted();
+        public IDisposable Subscribe(IObserver<T> observer) => inner.Subscribe(observer);
+        public void Dispose() => inner.Dispose();
     }
 
     public interface IConnectableObservable<T> : IObservable<T> { IDisposable Connect(); }
@@ -43,16 +43,16 @@ namespace UniRx
 
     public sealed class CompositeDisposable : ICollection<IDisposable>, IDisposable
     {
-        readonly RxD.CompositeDisposable c = new RxD.CompositeDisposable();
-        public int Count => c.Count;
+        readonly RxD.CompositeDisposable inner = new RxD.CompositeDisposable();
+        public int Count => inner.Count;
         public bool IsReadOnly => false;
-        public void Add(IDisposable item) => c.Add(item);
-        public bool Remove(IDisposable item) => c.Remove(item);
-        public void Clear() => c.Clear();
-        public void Dispose() => c.Dispose();
-        public bool Contains(IDisposable item) => c.Contains(item);
-        public void CopyTo(IDisposable[] array, int index) => c.CopyTo(array, index);
-        public IEnumerator<IDisposable> GetEnumerator() => c.GetEnumerator();
+        public void Add(IDisposable item) => inner.Add(item);
+        public bool Remove(IDisposable item) => inner.Remove(item);
+        public void Clear() => inner.Clear();
+        public void Dispose() => inner.Dispose();
+        public bool Contains(IDisposable item) => inner.Contains(item);
+        public void CopyTo(IDisposable[] array, int index) => inner.CopyTo(array, index);
+        public IEnumerator<IDisposable> GetEnumerator() => inner.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
