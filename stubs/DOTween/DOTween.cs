@@ -65,12 +65,12 @@ namespace DG.Tweening
     {
         static readonly Dictionary<string, Func<float, float>> cache = new Dictionary<string, Func<float, float>>();
 
-        internal static Func<float, float> Get(string n)
+        internal static Func<float, float> Get(string name)
         {
-            if (cache.TryGetValue(n, out var c)) return c;
-            bool io = n.StartsWith("InOut"), o = !io && n.StartsWith("Out");
-            string b = io ? n.Substring(5) : o ? n.Substring(3) : n.StartsWith("In") ? n.Substring(2) : n;
-            Func<float, float> f = b switch
+            if (cache.TryGetValue(name, out var cached)) return cached;
+            bool inOut = name.StartsWith("InOut"), outOnly = !inOut && name.StartsWith("Out");
+            string curve = inOut ? name.Substring(5) : outOnly ? name.Substring(3) : name.StartsWith("In") ? name.Substring(2) : name;
+            Func<float, float> easeIn = curve switch
             {
                 "Linear" => t => t,
                 "Quad" => t => t * t,
@@ -81,9 +81,9 @@ namespace DG.Tweening
                 "Bounce" => t => 1 - OutBounce(1 - t),
                 _ => null
             };
-            if (f == null) return cache[n] = Get("OutQuad");
-            var r = io ? (t => t < 0.5f ? f(2 * t) / 2 : 1 - f(2 - 2 * t) / 2) : o ? (t => 1 - f(1 - t)) : f;
-            return cache[n] = r;
+            if (easeIn == null) return cache[name] = Get("OutQuad");
+            var ease = inOut ? (t => t < 0.5f ? easeIn(2 * t) / 2 : 1 - easeIn(2 - 2 * t) / 2) : outOnly ? (t => 1 - easeIn(1 - t)) : easeIn;
+            return cache[name] = ease;
         }
 
         static float OutBounce(float t)
