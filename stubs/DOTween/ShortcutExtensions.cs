@@ -10,10 +10,10 @@ namespace DG.Tweening
     {
         static V V3(Vector3 v) => new V(v.x, v.y, v.z, 0);
         static Vector3 P3(V v) => new Vector3(v.X, v.Y, v.Z);
-        static V F(float f) => new V(f, 0, 0, 0);
-        static Tweener Make(object target, Func<V> g, Action<V> s, V end, float d, bool snapping = false)
+        static V V1(float f) => new V(f, 0, 0, 0);
+        static Tweener Make(object target, Func<V> getter, Action<V> setter, V end, float duration, bool snapping = false)
         {
-            var t = DOTween.Add(new Tweener(target, g, s, end, d));
+            var t = DOTween.Add(new Tweener(target, getter, setter, end, duration));
             t.snapping = snapping;
             return t;
         }
@@ -21,14 +21,14 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
             Make(t, () => V3(t.localPosition), v => t.localPosition = P3(v), V3(endValue), duration, snapping);
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
-            Make(t, () => F(t.localPosition.x), v => { var p = t.localPosition; p.x = v.X; t.localPosition = p; }, F(endValue), duration, snapping);
+            Make(t, () => V1(t.localPosition.x), v => { var p = t.localPosition; p.x = v.X; t.localPosition = p; }, V1(endValue), duration, snapping);
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
-            Make(t, () => F(t.localPosition.y), v => { var p = t.localPosition; p.y = v.X; t.localPosition = p; }, F(endValue), duration, snapping);
+            Make(t, () => V1(t.localPosition.y), v => { var p = t.localPosition; p.y = v.X; t.localPosition = p; }, V1(endValue), duration, snapping);
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
             Make(t, () => V3(t.localScale), v => t.localScale = P3(v), V3(endValue), duration);
         public static Tweener DOScale(this Transform t, float endValue, float duration) => t.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static Tweener DOScaleY(this Transform t, float endValue, float duration) =>
-            Make(t, () => F(t.localScale.y), v => { var s = t.localScale; s.y = v.X; t.localScale = s; }, F(endValue), duration);
+            Make(t, () => V1(t.localScale.y), v => { var s = t.localScale; s.y = v.X; t.localScale = s; }, V1(endValue), duration);
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Rotate(t, endValue, duration);
         public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1) => Punch(t, 2, punch, duration, vibrato, elasticity);
         public static Tweener DOShakeRotation(this Transform t, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true) =>
@@ -36,15 +36,15 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
 
         public static Tweener DOFade(this Image target, float endValue, float duration) =>
-            Make(target, () => F(target.color.a), v => { var c = target.color; c.a = v.X; target.color = c; }, F(endValue), duration);
+            Make(target, () => V1(target.color.a), v => { var c = target.color; c.a = v.X; target.color = c; }, V1(endValue), duration);
         public static Tweener DOFillAmount(this Image target, float endValue, float duration) =>
-            Make(target, () => F(target.fillAmount), v => target.fillAmount = v.X, F(Math.Clamp(endValue, 0, 1)), duration);
+            Make(target, () => V1(target.fillAmount), v => target.fillAmount = v.X, V1(Math.Clamp(endValue, 0, 1)), duration);
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
-            Make(target, () => F(target.alpha), v => target.alpha = v.X, F(endValue), duration);
+            Make(target, () => V1(target.alpha), v => target.alpha = v.X, V1(endValue), duration);
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration) =>
-            Make(target, () => F(target.color.a), v => { var c = target.color; c.a = v.X; target.color = c; }, F(endValue), duration);
+            Make(target, () => V1(target.color.a), v => { var c = target.color; c.a = v.X; target.color = c; }, V1(endValue), duration);
         public static Tweener DOFade(this AudioSource target, float endValue, float duration) =>
-            Make(target, () => F(target.volume), v => target.volume = v.X, F(Math.Clamp(endValue, 0, 1)), duration);
+            Make(target, () => V1(target.volume), v => target.volume = v.X, V1(Math.Clamp(endValue, 0, 1)), duration);
 
         static Tweener Rotate(Transform t, Vector3 end, float d)
         {
