@@ -143,14 +143,14 @@ namespace UnityEngine.AddressableAssets
 
         static object Math(float[] f, Type t)
         {
-            float g(int i, float d = 0) => i < f.Length ? f[i] : d;
-            if (t == typeof(Vector2)) return new Vector2(g(0), g(1));
-            if (t == typeof(Vector3)) return new Vector3(g(0), g(1), g(2));
-            if (t == typeof(Vector4)) return new Vector4(g(0), g(1), g(2), g(3));
-            if (t == typeof(Color)) return new Color(g(0), g(1), g(2), g(3, 1));
-            if (t == typeof(Rect)) return new Rect(g(0), g(1), g(2), g(3));
-            if (t == typeof(Color32)) return new Color32((byte)g(0), (byte)g(1), (byte)g(2), (byte)g(3, 255));
-            return f.Length >= 4 ? new Quaternion(f[0], f[1], f[2], f[3]) : Quaternion.Euler(g(0), g(1), g(2));
+            float At(int i, float d = 0) => i < f.Length ? f[i] : d;
+            if (t == typeof(Vector2)) return new Vector2(At(0), At(1));
+            if (t == typeof(Vector3)) return new Vector3(At(0), At(1), At(2));
+            if (t == typeof(Vector4)) return new Vector4(At(0), At(1), At(2), At(3));
+            if (t == typeof(Color)) return new Color(At(0), At(1), At(2), At(3, 1));
+            if (t == typeof(Rect)) return new Rect(At(0), At(1), At(2), At(3));
+            if (t == typeof(Color32)) return new Color32((byte)At(0), (byte)At(1), (byte)At(2), (byte)At(3, 255));
+            return f.Length >= 4 ? new Quaternion(f[0], f[1], f[2], f[3]) : Quaternion.Euler(At(0), At(1), At(2));
         }
 
         // "@key" another asset; in a prefab a path from its root ("" the root); other art by name.
