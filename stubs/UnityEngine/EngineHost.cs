@@ -455,9 +455,9 @@ namespace UnityEngine
             public override SynchronizationContext CreateCopy() => this;
             internal void RunPosted()
             {
-                int n = queue.Count;
-                for (int i = 0; i < n && queue.TryDequeue(out var w); i++)
-                    try { w.Item1(w.Item2); } catch (Exception e) { Debug.LogException(e); }
+                int count = queue.Count;
+                for (int i = 0; i < count && queue.TryDequeue(out var posted); i++)
+                    try { posted.Item1(posted.Item2); } catch (Exception e) { Debug.LogException(e); }
             }
         }
     }
