@@ -46,9 +46,9 @@ namespace FancyScrollView
         {
             if (!autoScrolling) return;
             elapsed += Time.unscaledDeltaTime;
-            float a = Mathf.Clamp01(elapsed / length);
-            UpdatePosition(from + (to - from) * easing(a));
-            if (a < 1) return;
+            float progress = Mathf.Clamp01(elapsed / length);
+            UpdatePosition(from + (to - from) * easing(progress));
+            if (progress < 1) return;
             autoScrolling = false;
             var cb = onComplete; onComplete = null; cb?.Invoke();
         }
