@@ -252,7 +252,7 @@ namespace FensaRex
         {
             public AresAwardCallback() : base("com.zeus.sdk.base.AresAwardCallback") { }
 
-            public void onAward(AndroidJavaObject s)
+            public void onAward(AndroidJavaObject award)
             {
                 UnityDispatcher.PostTask(() => {
                     // The award payload is ignored; subscribers only learn that the user came back
