@@ -26,35 +26,35 @@ public class RedemptionCodeController : MonoBehaviour
                 REQUEST_CODE = input.text.ToUpper()
             })
         };
-        ClientController.SendRequest(mySocketRequest, Callback1, a=> {
-            if (a.RESPONSE_ID == (int)ResponseType.ExchangeSuccess)
+        ClientController.SendRequest(mySocketRequest, OnFail, response=> {
+            if (response.RESPONSE_ID == (int)ResponseType.ExchangeSuccess)
             {
-                if (a.RESPONSE_CONTENT == "USED")
+                if (response.RESPONSE_CONTENT == "USED")
                 { 
                     MessageBroker.Default.Publish(new ShowNoticeMessage { Message = "此兑换码已经被使用！" });
                     return;
                 }
-                if(a.RESPONSE_CONTENT == RedemptionType.B1.ToString())
+                if(response.RESPONSE_CONTENT == RedemptionType.B1.ToString())
                 {
                     IAPController.GetProduct(1);
                 }
-                if (a.RESPONSE_CONTENT == RedemptionType.B2.ToString())
+                if (response.RESPONSE_CONTENT == RedemptionType.B2.ToString())
                 {
                     IAPController.GetProduct(2);
                 }
-                if (a.RESPONSE_CONTENT == RedemptionType.B3.ToString())
+                if (response.RESPONSE_CONTENT == RedemptionType.B3.ToString())
                 {
                     IAPController.GetProduct(3);
                 }
-                if (a.RESPONSE_CONTENT == RedemptionType.B4.ToString())
+                if (response.RESPONSE_CONTENT == RedemptionType.B4.ToString())
                 {
                     IAPController.GetProduct(4);
                 }
-                if (a.RESPONSE_CONTENT == RedemptionType.B5.ToString())
+                if (response.RESPONSE_CONTENT == RedemptionType.B5.ToString())
                 {
                     IAPController.GetProduct(5);
                 }
-                if (a.RESPONSE_CONTENT == RedemptionType.B6.ToString())
+                if (response.RESPONSE_CONTENT == RedemptionType.B6.ToString())
                 {
                     IAPController.GetProduct(6);
                 }
@@ -64,16 +64,16 @@ public class RedemptionCodeController : MonoBehaviour
             {
                 MessageBroker.Default.Publish(new ShowNoticeMessage { Message = "此兑换码不存在！" });
             }
-        }, Callback3);
+        }, OnNetworkError);
         
     }
 
-    void Callback1()
+    void OnFail()
     {
         MessageBroker.Default.Publish(new ShowNoticeMessage { Message = "此兑换码不存在！" });
     }
 
-    void Callback3()
+    void OnNetworkError()
     {
         MessageBroker.Default.Publish(new ShowNoticeMessage { Message = "兑换失败，请检查网络！" });
     }
