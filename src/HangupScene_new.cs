@@ -164,9 +164,9 @@ public class HangupScene_new : MonoBehaviour
 
             ScrollToObject(TrunkRoot.gameObject.Children().LastOrDefault(a =>
                 {
-                    var t = a.GetComponent<Trunk>();
-                    if (t == null) return false;
-                    return HangupManager_New.trunkDataState[t.trunkData.TreeLevel] == 1;
+                    var trunk = a.GetComponent<Trunk>();
+                    if (trunk == null) return false;
+                    return HangupManager_New.trunkDataState[trunk.trunkData.TreeLevel] == 1;
                 })
                 , null);
         }
