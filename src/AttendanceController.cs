@@ -51,8 +51,8 @@ public class AttendanceController : MonoBehaviour
         Observable.EveryUpdate().Where(_ => RemainText.gameObject.activeSelf).Subscribe(_ =>
         {
             remainTime -= Time.deltaTime;
-            var t = Convert.ToInt32(remainTime);
-            RemainText.text = string.Format("{0:00}:{1:00}:{2:00}", t / 3600, t % 3600 / 60, t % 60);
+            var seconds = Convert.ToInt32(remainTime);
+            RemainText.text = string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds % 3600 / 60, seconds % 60);
             if (remainTime <= 0)
                 Refresh();
         }).AddTo(this);
