@@ -912,7 +912,7 @@ public static class GameManager
             return;
         }
         VellenixAnalyticsSdkController.StartLevel("level_"+level.ToString());
-        VellenixAnalyticsSdkController.levelTemp = level;
+        VellenixAnalyticsSdkController.currentLevel = level;
         EnterTime = Time.realtimeSinceStartup;
         LevelInfo levelInfo = setting.LevelInfos[level];
         

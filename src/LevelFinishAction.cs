@@ -25,10 +25,10 @@ public class LevelFinishAction : NodeCompleteAction
         }
         // The saved flag makes the FinishLevel report go out once per level value, across sessions
         // too.
-        if (IsClear && PlayerPrefs.GetInt(VellenixAnalyticsSdkController.levelTemp.ToString(), 0) == 0)
+        if (IsClear && PlayerPrefs.GetInt(VellenixAnalyticsSdkController.currentLevel.ToString(), 0) == 0)
         {
-            PlayerPrefs.SetInt(VellenixAnalyticsSdkController.levelTemp.ToString(), 1);
-            VellenixAnalyticsSdkController.FinishLevel("level_" + VellenixAnalyticsSdkController.levelTemp.ToString());
+            PlayerPrefs.SetInt(VellenixAnalyticsSdkController.currentLevel.ToString(), 1);
+            VellenixAnalyticsSdkController.FinishLevel("level_" + VellenixAnalyticsSdkController.currentLevel.ToString());
         }
         InGameEventsHandler.OnShowLevelResult.OnNext(new InGameEventsHandler.LevelResult()
         {

@@ -4,7 +4,7 @@ namespace FensaRex
 {
     public class VellenixAnalyticsSdkController : MonoBehaviour
     {
-        public static int levelTemp = 0;
+        public static int currentLevel = 0;
         static AndroidJavaObject _instance;
         internal static AndroidJavaObject instance
         {
