@@ -142,20 +142,18 @@ public static class AssetsHandler
 
         // A loaded asset is held for later screens; a failed load is released and skipped, and the
         // chain goes on with the next asset.
+        currentLoadedAssetsCount++;
         if (handle.Status == AsyncOperationStatus.Succeeded)
         {
-            currentLoadedAssetsCount++;
             currentAssetsLoadingProgress = 0;
             UiAssetsDic.Add(GameManager.PreloadingUiAssets[index], handle.Result);
             AssetDic.Add(GameManager.PreloadingUiAssets[index], handle.Result);
-            yield return LoadUiAsset(index + 1);
         }
         else
         {
             Addressables.Release(handle);
-            currentLoadedAssetsCount++;
-            yield return LoadUiAsset(index + 1);
         }
+        yield return LoadUiAsset(index + 1);
     }
 
     private static IEnumerator LoadGameAsset(int index = 0)
@@ -184,19 +182,17 @@ public static class AssetsHandler
         }
 
         // On failure the handle is released and the next game asset loads.
+        currentLoadedAssetsCount++;
         if (handle.Status == AsyncOperationStatus.Succeeded)
         {
-            currentLoadedAssetsCount++;
             currentAssetsLoadingProgress = 0;
             GameAssetsDic.Add(GameManager.PreloadingGameAssets[index], handle.Result);
             AssetDic.Add(GameManager.PreloadingGameAssets[index], handle.Result);
-            yield return LoadGameAsset(index + 1);
         }
         else
         {
             Addressables.Release(handle);
-            currentLoadedAssetsCount++;
-            yield return LoadGameAsset(index + 1);
         }
+        yield return LoadGameAsset(index + 1);
     }
 }
